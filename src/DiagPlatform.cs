@@ -640,9 +640,9 @@ namespace torneTec.PlatformObjects
                 // exception is turned into false rather than reaching the grid.
                 try
                 {
-                    // if the device is configurable and connected, the GUI is ready to use
+                    // if the device is configurable and disconnected, the GUI is ready to use
                     if (this.diagDeviceAccess.IsDeviceConfigurable(false) &&
-                        this.ConnectionState == ConnectionState.Connected &&
+                        this.ConnectionState == ConnectionState.Disconnected &&
                         !this.diagDeviceAccess.PropertyGridOpenedInWizardPage)
                     {
                         return true;
@@ -913,9 +913,9 @@ namespace torneTec.PlatformObjects
 
                 foreach (PmECUDiagnosticsActiveLogicalLink aLLink in activeLogicalLinks)
                 {
-                    // Links with the New_Connection_6x physical connection are skipped and keep
+                    // Links with the ecudNew_Connection_6x physical connection are skipped and keep
                     // their previous connection info.
-                    if (aLLink.PhysicalConnection != ECUDiagnosticsPhysicalConnection.New_Connection_6x)
+                    if (aLLink.PhysicalConnection != ECUDiagnosticsPhysicalConnection.ecudNew_Connection_6x)
                     {
                         ConnInfo = this.diagDeviceAccess.GetConnectedInterfaceInfos(aLLink.ShortName);
                         // The info is written into the matching entry of the full logical link

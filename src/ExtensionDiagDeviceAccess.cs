@@ -1,19 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using torneTec.PlatformManagement.PlatformObjects;
 using torneTec.InterfaceDefinitions.PlatformManagement;
 using torneTec.PlatformManagement.Automation;
 using torneTec.PlatformManagement;
-using torneTec.Common.InterfaceDefinitions.XGrid;
-using torneTec.Platform;
-using torneTec.PlatformManagement.Configurations;
 using torneTec.Common.InterfaceDefinitions.Diagnostics;
 using System.Runtime.InteropServices;
 using System.IO;
 using torneTec.Common.Automation;
 using torneTec.Common;
-using torneTec.Model.Instrumentation.GUI;
 using torneTec.Common.Configuration;
 
 
@@ -279,7 +274,7 @@ namespace torneTec.PlatformObjects
             if (DeviceHasVariableDescription()
                 && !this.databaseVarDescChange
                 && DiagDeviceExtensionConstants.IsVarDescRelevantFile(file.Extension)
-                && file.ModificationType != ModifyOdxFileFlag.ModifyOdxFileNone)
+                && file.ModificationType != ModifyOdxFileFlag.Nothing)
             {
                 this.databaseVarDescChange = true;
             }

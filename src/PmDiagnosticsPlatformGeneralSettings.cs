@@ -8,7 +8,6 @@ using torneTec.Common.ManagedResources;
 using torneTec.Visualization;
 using torneTec.Visualization.PropertyGrid;
 using System.ComponentModel;
-using torneTec.PlatformManagement.PlatformObjects;
 
 namespace torneTec.PlatformObjects
 {

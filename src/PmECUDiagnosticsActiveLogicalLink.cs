@@ -35,9 +35,9 @@ namespace torneTec.PlatformObjects
             description = String.Empty;
             displayName = String.Empty;
             parentShortName = String.Empty;
-            physicalConnection = ECUDiagnosticsPhysicalConnection.ECUDiagnosticsPhysicalConnectionUndefined;
-            protocol = ECUDiagnosticsProtocol.ECUDiagnosticsProtocolUndefined;
-            logicalLinkType = ECUDiagnosticsLogicalLinkType.ECUDiagnosticsLogicalLinkTypeInvalid;
+            physicalConnection = ECUDiagnosticsPhysicalConnection.ecudUndefined;
+            protocol = ECUDiagnosticsProtocol.ecudPT_Undefined;
+            logicalLinkType = ECUDiagnosticsLogicalLinkType.ecudtInvalid;
             this.diagDeviceAccess = diagDeviceAccess;
             valid = true;
 

@@ -282,16 +282,16 @@ namespace torneTec.PlatformObjects
             {
                 switch(x.Type)
                 {
-                    case ECUDiagnosticsLogicalLinkType.ECUDiagnosticsLogicalLinkTypeECU:
-                        if(y.Type==ECUDiagnosticsLogicalLinkType.ECUDiagnosticsLogicalLinkTypeEthernet)
+                    case ECUDiagnosticsLogicalLinkType.ecudtECU:
+                        if(y.Type==ECUDiagnosticsLogicalLinkType.ecudtEthernet)
                         {
                             return -1;
                         }
                         return 1;
-                    case ECUDiagnosticsLogicalLinkType.ECUDiagnosticsLogicalLinkTypeEthernet:
+                    case ECUDiagnosticsLogicalLinkType.ecudtEthernet:
                         return 1;
-                    case ECUDiagnosticsLogicalLinkType.ECUDiagnosticsLogicalLinkTypeNetworkLayer:
-                        if(y.Type==ECUDiagnosticsLogicalLinkType.ECUDiagnosticsLogicalLinkTypeInvalid)
+                    case ECUDiagnosticsLogicalLinkType.ecudtNetworkLayer:
+                        if(y.Type==ECUDiagnosticsLogicalLinkType.ecudtInvalid)
                         {
                             return 1;
                         }

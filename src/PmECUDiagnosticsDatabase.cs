@@ -18,7 +18,7 @@ namespace torneTec.PlatformObjects
     /// <summary>
     /// Automation-facing wrapper around the device's diagnostics database setting: a name plus a
     /// set of data files. Edits are staged here and only written to the device by Update or
-    /// UpdateFromWizard, and only while the device reports DS_CS_DISCONNECTED.
+    /// UpdateFromWizard, and only while the device reports Disconnected.
     /// </summary>
     [ClassInterface(ClassInterfaceType.AutoDispatch)]
     [ComDefaultInterface(typeof(IPmECUDiagnosticsDatabase))]
@@ -370,7 +370,7 @@ namespace torneTec.PlatformObjects
 
             // When the device is not disconnected, the method returns false without writing and
             // without showing any message.
-            if (diagDeviceAccess.GetConnectionState() == ConnectionState.DS_CS_DISCONNECTED)
+            if (diagDeviceAccess.GetConnectionState() == ConnectionState.Disconnected)
             {
                 // disconnected -> SetDatabaseInfo
                 try
@@ -441,16 +441,16 @@ namespace torneTec.PlatformObjects
 
         /// <summary>
         /// Via PMC the device's connection state can be determined.
-        /// Default value for the connection state is ConnectionState.DS_CS_DISCONNECTED
+        /// Default value for the connection state is ConnectionState.Disconnected
         /// </summary>
         [Browsable(false)]
         public ConnectionState ConnectionState
         {
             get
             {
-                // If the query throws, the state falls back to DS_CS_DISCONNECTED, which still
+                // If the query throws, the state falls back to Disconnected, which still
                 // allows editing.
-                ConnectionState state = ConnectionState.DS_CS_DISCONNECTED;
+                ConnectionState state = ConnectionState.Disconnected;
                 try
                 {
                     state = diagDeviceAccess.GetConnectionState();
@@ -473,7 +473,7 @@ namespace torneTec.PlatformObjects
                 {
                     // True only when the device is disconnected, at least one file exists and
                     // something is pending. It drives whether the Update button is enabled.
-                    if ((ConnectionState == ConnectionState.DS_CS_DISCONNECTED) && (databaseFiles.Count > 0))
+                    if ((ConnectionState == ConnectionState.Disconnected) && (databaseFiles.Count > 0))
                     {
                         if (databaseFiles.Dirty || databaseNameChanged)
                         {
@@ -535,7 +535,7 @@ namespace torneTec.PlatformObjects
                     // page, so the two editors never change the values at the same time.
                     if (diagDeviceAccess.IsDeviceConfigurable(false)
                         &&
-                        (ConnectionState == ConnectionState.DS_CS_DISCONNECTED)
+                        (ConnectionState == ConnectionState.Disconnected)
                         && !diagDeviceAccess.PropertyGridOpenedInWizardPage)
                     {
                         return true;
@@ -566,7 +566,7 @@ namespace torneTec.PlatformObjects
         [LocalizableDisplayName("PROPERTY_DIAG_DATABASE_FILES_DISPLAY_NAME", "torneTec.PlatformObjects.DiagDeviceExtensionResources", "torneTec.Platform.DiagDeviceExtension")]
         [SortOrder(60)]
         [Browsable(true)]
-        [DependencyInvokeBindingAttribute("ConnectionState", ConnectionState.DS_CS_DISCONNECTED)]
+        [DependencyInvokeBindingAttribute("ConnectionState", ConnectionState.Disconnected)]
         [LocalizableDescription("PROPERTY_DIAG_DATABASE_FILES_DESCRIPTION",
             "torneTec.PlatformObjects.DiagDeviceExtensionResources",
             "torneTec.Platform.DiagDeviceExtension")]
@@ -684,7 +684,7 @@ namespace torneTec.PlatformObjects
         {
             CheckValidAndConfigurable();
 
-            if (diagDeviceAccess.GetConnectionState() == ConnectionState.DS_CS_DISCONNECTED)
+            if (diagDeviceAccess.GetConnectionState() == ConnectionState.Disconnected)
             {
                 // disconnected -> SetDatabaseInfo
 

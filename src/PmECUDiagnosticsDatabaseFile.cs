@@ -38,7 +38,7 @@ namespace torneTec.PlatformObjects
         public PmECUDiagnosticsDatabaseFile(String path, DateTime fileDate)
         {
             this.UpdateValues(path, fileDate);
-            this.modificationType = ModifyOdxFileFlag.DefaultBehavior;
+            this.modificationType = ModifyOdxFileFlag.Nothing;
             this.valid = true;
         }
 
@@ -48,7 +48,7 @@ namespace torneTec.PlatformObjects
         /// </summary>
         public PmECUDiagnosticsDatabaseFile()
         {
-            this.modificationType = ModifyOdxFileFlag.DeleteOdxFile;
+            this.modificationType = ModifyOdxFileFlag.Invalid;
             this.path = "";
             this.date = new DateTime();
             this.valid = false;

@@ -571,9 +571,9 @@ namespace torneTec.PlatformObjects
             get
             {
 
-                // If the state query throws, the property reports connected. The property grid's
+                // If the state query throws, the property reports disconnected. The property grid's
                 // add and remove availability therefore falls back to allowed.
-                ConnectionState result = ConnectionState.connStateConnected;
+                ConnectionState result = ConnectionState.Disconnected;
 
                 try
                 {
@@ -828,9 +828,9 @@ namespace torneTec.PlatformObjects
         {
             get 
             {
-                // Add and remove are offered only while connected and while the grid is not shown
+                // Add and remove are offered only while disconnected and while the grid is not shown
                 // inside a wizard page.
-                return this.ConnectionState == ConnectionState.connStateConnected &&
+                return this.ConnectionState == ConnectionState.Disconnected &&
                        !this.diagDeviceAccess.PropertyGridOpenedInWizardPage; 
             }
         }
@@ -849,7 +849,7 @@ namespace torneTec.PlatformObjects
         {
             get
             {
-                return this.ConnectionState == ConnectionState.connStateConnected &&
+                return this.ConnectionState == ConnectionState.Disconnected &&
                        !this.diagDeviceAccess.PropertyGridOpenedInWizardPage;
             }
         }

@@ -1,6 +1,5 @@
 using System;
 using torneTec.Common.Automation;
-using torneTec.Common.UITypeEditors;
 using torneTec.PlatformManagement.Automation;
 using torneTec.Visualization;
 using torneTec.Visualization.PropertyGrid;
@@ -98,7 +97,7 @@ namespace torneTec.PlatformObjects
                 try
                 {
                     // Requires both a configurable device and a valid connection state.
-                    if (diagDeviceAccess.IsDeviceConfigurable(false) && (diagDeviceAccess.GetConnectionState() == PlatformManagement.Automation.ConnectionState.CsValid))
+                    if (diagDeviceAccess.IsDeviceConfigurable(false) && (diagDeviceAccess.GetConnectionState() == PlatformManagement.Automation.ConnectionState.Disconnected))
                         return true;
                     else
                         return false;

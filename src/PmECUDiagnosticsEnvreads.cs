@@ -10,8 +10,6 @@ using torneTec.Common.ManagedResources;
 using torneTec.Common.Types.Automation;
 using torneTec.PlatformManagement.Automation;
 using torneTec.PlatformObjects;
-using DEVICELib;
-using XGRIDLib;
 
 namespace torneTec.PlatformObjects
 {

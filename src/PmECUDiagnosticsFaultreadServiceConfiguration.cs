@@ -5,7 +5,6 @@ using torneTec.Common;
 using torneTec.Common.Automation;
 using torneTec.Common.ManagedResources;
 using torneTec.PlatformManagement.Automation;
-using torneTec.PlatformManagement.Diagnostics.DiagnosticsObjects;
 using System.ComponentModel;
 
 namespace torneTec.PlatformObjects

@@ -187,7 +187,7 @@ namespace torneTec.PlatformObjects
 
         // On a K-Line link, new connection info changes which channels are available, so the
         // K-Line selection is refreshed at once.
-        if (physicalConnection == ECUDiagnosticsPhysicalConnection.eECUDIAGNOSTICS_PHYSICALCONNECTION_KLINE) 
+        if (physicalConnection == ECUDiagnosticsPhysicalConnection.ecudKLINE) 
         {
           //update of interface selection of KLine sensitive on physical connection type
           interfaceSelectionKLINE.UpdateAvailableChannelsAndCurrentSelection();
@@ -264,7 +264,7 @@ namespace torneTec.PlatformObjects
         {
           // Configuration is possible only while disconnected and not inside a wizard page. Any
           // exception counts as not configurable.
-          if (this.ConnectionState == ConnectionState.eCONNECTION_STATE_DISCONNECTED &&
+          if (this.ConnectionState == ConnectionState.Disconnected &&
             !diagDeviceAccess.PropertyGridOpenedInWizardPage)
           {
             return true;
@@ -286,7 +286,7 @@ namespace torneTec.PlatformObjects
     {
       get
       {
-        ConnectionState state = ConnectionState.eCONNECTION_STATE_DISCONNECTED;
+        ConnectionState state = ConnectionState.Disconnected;
         // If the device access throws, the state is reported as disconnected.
         try
         {
@@ -308,12 +308,12 @@ namespace torneTec.PlatformObjects
         {
           // The interface dialog is offered only for CAN or K-Line, and only while disconnected
           // and outside a wizard page.
-          if (this.ConnectionState == ConnectionState.eCONNECTION_STATE_DISCONNECTED &&
+          if (this.ConnectionState == ConnectionState.Disconnected &&
             !diagDeviceAccess.PropertyGridOpenedInWizardPage)
           {
             //configuration possible only if CAN or KLine used
-            if (this.PhysicalConnection == ECUDiagnosticsPhysicalConnection.eECUDIAGNOSTICS_PHYSICALCONNECTION_CAN ||
-              this.PhysicalConnection == ECUDiagnosticsPhysicalConnection.eECUDIAGNOSTICS_PHYSICALCONNECTION_KLINE)
+            if (this.PhysicalConnection == ECUDiagnosticsPhysicalConnection.ecudCAN ||
+              this.PhysicalConnection == ECUDiagnosticsPhysicalConnection.ecudKLINE)
             {
               return true;
             }
@@ -804,12 +804,12 @@ namespace torneTec.PlatformObjects
       interfaceSelectionKLINE.UpdateAvailableChannelsAndCurrentSelection();
 
       // Simulation or any other connection leaves both selections invalid.
-      if (this.physicalConnection != ECUDiagnosticsPhysicalConnection.eECUDIAGNOSTICS_PHYSICALCONNECTION_KLINE)
+      if (this.physicalConnection != ECUDiagnosticsPhysicalConnection.ecudKLINE)
       {
         interfaceSelectionKLINE.Valid = false;
       }
 
-      if (this.physicalConnection != ECUDiagnosticsPhysicalConnection.eECUDIAGNOSTICS_PHYSICALCONNECTION_CAN)
+      if (this.physicalConnection != ECUDiagnosticsPhysicalConnection.ecudCAN)
       {
         intefaceSelectionCAN.Valid = false;
       }
@@ -851,11 +851,11 @@ namespace torneTec.PlatformObjects
         interfaceSelectionKLINE.Valid = false;
 
         //update depending physical connection
-        if (value && physicalConnection == ECUDiagnosticsPhysicalConnection.eECUDIAGNOSTICS_PHYSICALCONNECTION_KLINE)
+        if (value && physicalConnection == ECUDiagnosticsPhysicalConnection.ecudKLINE)
         {
           interfaceSelectionKLINE.Valid = true;
         }
-        else if (value && physicalConnection == ECUDiagnosticsPhysicalConnection.eECUDIAGNOSTICS_PHYSICALCONNECTION_CAN)
+        else if (value && physicalConnection == ECUDiagnosticsPhysicalConnection.ecudCAN)
         {
           intefaceSelectionCAN.Valid = true;
         }
@@ -893,7 +893,7 @@ namespace torneTec.PlatformObjects
     [SortOrder(20)]
     [ActionButton("PROPERTY_LOGICAL_LINK_SELECTION_INTERFACE_SELECTION_BUTTON_TEXT", 
       "torneTec.PlatformObjects.DiagDeviceExtensionResources", 
-      "torneTec.Platform.DiagDeviceExtension", ActionButtonType.eModal)]
+      "torneTec.Platform.DiagDeviceExtension", ActionButtonType.Modal)]
     public bool Configure4GUI
     {
       get
@@ -905,13 +905,13 @@ namespace torneTec.PlatformObjects
       set
       {
         //open modal dialogs for each connection type separately
-        if (this.PhysicalConnection == ECUDiagnosticsPhysicalConnection.eECUDIAGNOSTICS_PHYSICALCONNECTION_KLINE)
+        if (this.PhysicalConnection == ECUDiagnosticsPhysicalConnection.ecudKLINE)
         {
           torneTec.PlatformObjects.KLine.KLineInterfaceSelectionDialog kLineDlg =
            new torneTec.PlatformObjects.KLine.KLineInterfaceSelectionDialog(this.KLineInterfaceSelection);
           kLineDlg.ShowDialog();
         }
-        if (this.PhysicalConnection == ECUDiagnosticsPhysicalConnection.eECUDIAGNOSTICS_PHYSICALCONNECTION_CAN)
+        if (this.PhysicalConnection == ECUDiagnosticsPhysicalConnection.ecudCAN)
         {
           torneTec.PlatformObjects.CAN.DSCANInterfaceSelectionDialog dlg =
             new torneTec.PlatformObjects.CAN.DSCANInterfaceSelectionDialog(CANInterfaceSelection);
@@ -953,7 +953,7 @@ namespace torneTec.PlatformObjects
 
         //only one logical link can be used at the same time for simulation
         //remove other logical links if at least one was found in other logical links
-        if (value == ECUDiagnosticsPhysicalConnection.eECUDIAGNOSTICS_PHYSICALCONNECTION_SIMULATION &&
+        if (value == ECUDiagnosticsPhysicalConnection.ecudSIMULATION &&
           this.selected)
         {
           // Only the first other selected simulation link is deselected. This relies on there
@@ -962,7 +962,7 @@ namespace torneTec.PlatformObjects
           {
             //search for all other logical link if selected parameter is true and if a simulation mode is used
             if (!logicalLink.ShortName.Equals(this.ShortName) &&
-              logicalLink.PhysicalConnection == ECUDiagnosticsPhysicalConnection.eECUDIAGNOSTICS_PHYSICALCONNECTION_SIMULATION &&
+              logicalLink.PhysicalConnection == ECUDiagnosticsPhysicalConnection.ecudSIMULATION &&
               logicalLink.IsSelected)
             {
               logicalLink.Deselect();
@@ -1049,7 +1049,7 @@ namespace torneTec.PlatformObjects
             this.Select();
             //only one logical link can be used at the same time for simulation
             //remove other logical links if at least one was found in other logical links
-            if (this.PhysicalConnection == ECUDiagnosticsPhysicalConnection.eECUDIAGNOSTICS_PHYSICALCONNECTION_SIMULATION)
+            if (this.PhysicalConnection == ECUDiagnosticsPhysicalConnection.ecudSIMULATION)
             {
               // Same rule as in PhysicalConnection4GUI, applied after this link has been selected.
               // The names are compared by ShortName, so links with the same short name are never
@@ -1059,7 +1059,7 @@ namespace torneTec.PlatformObjects
                 //search for all other logical link if selected parameter is true and if a simulation mode is used
                 if (!logicalLink.ShortName.Equals(shortName) &&
                   logicalLink.IsSelected &&
-                  logicalLink.PhysicalConnection == ECUDiagnosticsPhysicalConnection.eECUDIAGNOSTICS_PHYSICALCONNECTION_SIMULATION)
+                  logicalLink.PhysicalConnection == ECUDiagnosticsPhysicalConnection.ecudSIMULATION)
                 {
                   logicalLink.Deselect();
                   //only one logical link is allowed with simulation mode, break after first deselect
@@ -1119,7 +1119,7 @@ namespace torneTec.PlatformObjects
         {
           //search for all other logical link if selected parameter is true and if a simulation mode is used
           if (!logicalLink.Equals(this) && logicalLink.IsSelected &&
-            logicalLink.PhysicalConnection == ECUDiagnosticsPhysicalConnection.eECUDIAGNOSTICS_PHYSICALCONNECTION_SIMULATION)
+            logicalLink.PhysicalConnection == ECUDiagnosticsPhysicalConnection.ecudSIMULATION)
           {
             // The message ends with the short name of the link that blocks the change.
             throw new COMException(DiagDeviceExtensionResources.EXCEPTION_ONLY_ONE_LOGICAL_LINK_WITH_SIMULATION +
@@ -1133,7 +1133,7 @@ namespace torneTec.PlatformObjects
     {
       switch (this.physicalConnection)
       {
-        case ECUDiagnosticsPhysicalConnection.eECUDIAGNOSTICS_PHYSICALCONNECTION_CAN:
+        case ECUDiagnosticsPhysicalConnection.ecudCAN:
           if (intefaceSelectionCAN.Valid == false)
           {
             intefaceSelectionCAN.Valid = true;
@@ -1144,7 +1144,7 @@ namespace torneTec.PlatformObjects
           }
           break;
 
-        case ECUDiagnosticsPhysicalConnection.eECUDIAGNOSTICS_PHYSICALCONNECTION_KLINE:
+        case ECUDiagnosticsPhysicalConnection.ecudKLINE:
           if (interfaceSelectionKLINE.Valid == false)
           {
             interfaceSelectionKLINE.Valid = true;
@@ -1262,7 +1262,7 @@ namespace torneTec.PlatformObjects
         IsValid();
         // When the connection is not CAN this returns null, and the channel list is refreshed on
         // every read.
-        if (this.PhysicalConnection == ECUDiagnosticsPhysicalConnection.eECUDIAGNOSTICS_PHYSICALCONNECTION_CAN)
+        if (this.PhysicalConnection == ECUDiagnosticsPhysicalConnection.ecudCAN)
         {
           //update available channels inside CAN interface selection
           intefaceSelectionCAN.UpdateAvailableChannelsAndCurrentSelection();
@@ -1285,7 +1285,7 @@ namespace torneTec.PlatformObjects
         IsValid();
 
         //return null if KLine is not activated
-        if (this.PhysicalConnection == ECUDiagnosticsPhysicalConnection.eECUDIAGNOSTICS_PHYSICALCONNECTION_KLINE)
+        if (this.PhysicalConnection == ECUDiagnosticsPhysicalConnection.ecudKLINE)
         {
           //update available channels inside KLine interface selection
           interfaceSelectionKLINE.UpdateAvailableChannelsAndCurrentSelection();
@@ -1384,7 +1384,7 @@ namespace torneTec.PlatformObjects
         {
           //only one logical link can be used at the same time for simulation
           //throw error of already one logical link is activated
-          if (value == ECUDiagnosticsPhysicalConnection.eECUDIAGNOSTICS_PHYSICALCONNECTION_SIMULATION &&
+          if (value == ECUDiagnosticsPhysicalConnection.ecudSIMULATION &&
             this.selected)
           {
             // This check throws only when this link is selected and the caller is automation.
@@ -1511,13 +1511,13 @@ namespace torneTec.PlatformObjects
       if (!IsSelected)
       {
         //select logical link and also the grouping logical link. Then deselect all other logical links
-        if (logicalLinkType == ECUDiagnosticsLogicalLinkType.eECUDIAGNOSTICS_LOGICALLINKTYPE_DEFAULTLOGICALLINK ||
-          logicalLinkType == ECUDiagnosticsLogicalLinkType.eECUDIAGNOSTICS_LOGICALLINKTYPE_DEFAULTLOGICALLINK_GROUP)
+        if (logicalLinkType == ECUDiagnosticsLogicalLinkType.ecudtDiagnosticConnection ||
+          logicalLinkType == ECUDiagnosticsLogicalLinkType.ecudtPhysicalRouting)
         {
           PmECUDiagnosticsLogicalLink logicalLinkSelected;
 
           //select and deselect main link referred to line before (not the link of the first but the main link)
-          if (logicalLinkType == ECUDiagnosticsLogicalLinkType.eECUDIAGNOSTICS_LOGICALLINKTYPE_DEFAULTLOGICALLINK)
+          if (logicalLinkType == ECUDiagnosticsLogicalLinkType.ecudtDiagnosticConnection)
           {
             // For a default link the "main" link is its Parent, the group. The group itself is
             // deselected, and then every link whose Parent is that group is deselected except this
@@ -1545,7 +1545,7 @@ namespace torneTec.PlatformObjects
         }
         //only one logical link can be used at the same time for simulation
         //throw error of already one logical link is activated
-        if (this.PhysicalConnection == ECUDiagnosticsPhysicalConnection.eECUDIAGNOSTICS_PHYSICALCONNECTION_SIMULATION)
+        if (this.PhysicalConnection == ECUDiagnosticsPhysicalConnection.ecudSIMULATION)
         {
           // The simulation check runs after the sibling deselects and before this link is marked
           // selected. An automation caller can therefore get an exception after siblings have

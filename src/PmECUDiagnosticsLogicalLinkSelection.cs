@@ -694,12 +694,12 @@ namespace torneTec.PlatformObjects
             switch (protocol)
             {
                       
-                case ECUDiagnosticsProtocol.ECUDiagnosticsProtocol_ISO9141_2:
+                case ECUDiagnosticsProtocol.ecudPT_ISO9141_2:
 
                     // ISO 9141-2 needs a K-Line; the combined CAN and K-Line connection is also
                     // accepted.
-                    if (connection == ECUDiagnosticsPhysicalConnection.ECUDiagnosticsPhysicalConnection_KLINE ||
-                        connection == ECUDiagnosticsPhysicalConnection.ECUDiagnosticsPhysicalConnection_CANANDKLINE)
+                    if (connection == ECUDiagnosticsPhysicalConnection.ecudKLINE ||
+                        connection == ECUDiagnosticsPhysicalConnection.ecudCANANDKLINE)
                         return true;
                     else
                     {
@@ -710,15 +710,15 @@ namespace torneTec.PlatformObjects
                         return false;
                     }
  
-                case ECUDiagnosticsProtocol.ECUDiagnosticsProtocol_ISO14229:
-                case ECUDiagnosticsProtocol.ECUDiagnosticsProtocol_ISO15765:
-                case ECUDiagnosticsProtocol.ECUDiagnosticsProtocol_HMMC:
-                case ECUDiagnosticsProtocol.ECUDiagnosticsProtocol_HMMC_250kbps:
-                case ECUDiagnosticsProtocol.ECUDiagnosticsProtocol_HMMC_500kbps:
+                case ECUDiagnosticsProtocol.ecudPT_ISO14229:
+                case ECUDiagnosticsProtocol.ecudPT_ISO15765:
+                case ECUDiagnosticsProtocol.ecudPT_HMMC:
+                case ECUDiagnosticsProtocol.ecudPT_HMMC_250kbps:
+                case ECUDiagnosticsProtocol.ecudPT_HMMC_500kbps:
 
                     // These protocols need CAN; the combined connection is also accepted.
-                    if (connection == ECUDiagnosticsPhysicalConnection.ECUDiagnosticsPhysicalConnection_CAN ||
-                        connection == ECUDiagnosticsPhysicalConnection.ECUDiagnosticsPhysicalConnection_CANANDKLINE)
+                    if (connection == ECUDiagnosticsPhysicalConnection.ecudCAN ||
+                        connection == ECUDiagnosticsPhysicalConnection.ecudCANANDKLINE)
                         return true;
                     else
                     {
@@ -729,7 +729,7 @@ namespace torneTec.PlatformObjects
                         return false;
                     }
 
-                case ECUDiagnosticsProtocol.ECUDiagnosticsProtocol_INVALID:
+                case ECUDiagnosticsProtocol.ecudPT_INVALID:
                     {
                         if (throwExceptionOnFalse)
                         {

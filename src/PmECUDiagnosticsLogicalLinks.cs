@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using torneTec.Platform.DiagDeviceExtension;
 using System.Runtime.InteropServices;
 using torneTec.Visualization.PropertyGrid;
 using System.ComponentModel;
@@ -274,17 +273,17 @@ namespace torneTec.PlatformObjects
             {
                 // A V2 link inherits connection and protocol from its parent when its own value is
                 // undefined and the parent's is defined.
-                if ((logicalLink.Type == ECUDiagnosticsLogicalLinkType.LogicalLinkV2) &&
-                    (logicalLink.PhysicalConnection == ECUDiagnosticsPhysicalConnection.UndefinedConnection) &&
+                if ((logicalLink.Type == ECUDiagnosticsLogicalLinkType.ecudtEthernet) &&
+                    (logicalLink.PhysicalConnection == ECUDiagnosticsPhysicalConnection.ecudUndefined) &&
                      (logicalLink.Parent != null) &&
-                     (logicalLink.Parent.PhysicalConnection != ECUDiagnosticsPhysicalConnection.UndefinedConnection))
+                     (logicalLink.Parent.PhysicalConnection != ECUDiagnosticsPhysicalConnection.ecudUndefined))
                 {
                     logicalLink.PhysicalConnection = logicalLink.Parent.PhysicalConnection;
                 }
-                if ((logicalLink.Type == ECUDiagnosticsLogicalLinkType.LogicalLinkV2) &&
-                    (logicalLink.Protocol == ECUDiagnosticsProtocol.UndefinedProtocol) &&
+                if ((logicalLink.Type == ECUDiagnosticsLogicalLinkType.ecudtEthernet) &&
+                    (logicalLink.Protocol == ECUDiagnosticsProtocol.ecudPT_Undefined) &&
                      (logicalLink.Parent != null) &&
-                     (logicalLink.Parent.Protocol != ECUDiagnosticsProtocol.UndefinedProtocol))
+                     (logicalLink.Parent.Protocol != ECUDiagnosticsProtocol.ecudPT_Undefined))
                 {
                     logicalLink.Protocol = logicalLink.Parent.Protocol;
                 }
@@ -410,15 +409,15 @@ namespace torneTec.PlatformObjects
             {
                 switch (x.Type)
                 {
-                    case ECUDiagnosticsLogicalLinkType.LogicalLinkV1:
-                        if (y.Type == ECUDiagnosticsLogicalLinkType.LogicalLinkV2) return -1;
+                    case ECUDiagnosticsLogicalLinkType.ecudtECU:
+                        if (y.Type == ECUDiagnosticsLogicalLinkType.ecudtEthernet) return -1;
                         return 1;
-                    case ECUDiagnosticsLogicalLinkType.LogicalLinkV2:
+                    case ECUDiagnosticsLogicalLinkType.ecudtEthernet:
                         return 1;
-                    case ECUDiagnosticsLogicalLinkType.LogicalLinkV3:
-                        if (y.Type == ECUDiagnosticsLogicalLinkType.LogicalLinkV3Preferred) return 1;
+                    case ECUDiagnosticsLogicalLinkType.ecudtNetworkLayer:
+                        if (y.Type == ECUDiagnosticsLogicalLinkType.ecudtInvalid) return 1;
                         return -1;
-                    case ECUDiagnosticsLogicalLinkType.LogicalLinkV3Preferred:
+                    case ECUDiagnosticsLogicalLinkType.ecudtInvalid:
                     default:
                         return -1;
                 }

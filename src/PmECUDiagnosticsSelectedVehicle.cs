@@ -4,8 +4,6 @@ using System.Runtime.InteropServices;
 using System.Xml.Serialization;
 using torneTec.Common.Automation;
 using torneTec.Common.ManagedResources;
-using torneTec.Common.Settings;
-using torneTec.Common.Traces;
 using torneTec.PlatformManagement.Automation;
 using torneTec.PlatformObjects.PropertyPages;
 

@@ -10,8 +10,6 @@ namespace torneTec.PlatformObjects
     using Visualization;
     using Visualization.PropertyGrid;
     using torneTec.Common.Automation;
-    using torneTec.Common.ManagedDsBase;
-    using torneTec.InterfaceDefinitions.PlatformManagement.Automation;
     using torneTec.PlatformObjects.PropertyPages;
 
     /// <summary>
@@ -90,10 +88,10 @@ namespace torneTec.PlatformObjects
         {
             get
             {
-                ConnectionState state = ConnectionState.Selectable;
+                ConnectionState state = ConnectionState.Disconnected;
                 try
                 {
-                    // Any failure while querying the device falls back to Selectable, so the
+                    // Any failure while querying the device falls back to Disconnected, so the
                     // property grid never sees an exception from this getter.
                     state = this.diagDeviceAccess.GetConnectionState();
                 }
@@ -201,7 +199,7 @@ namespace torneTec.PlatformObjects
                 {
                     // IsSelected calls IsValid, which may throw a COMException under automation;
                     // that is swallowed here and reported as not selectable.
-                    if (ConnectionState == ConnectionState.Selectable && !IsSelected && !this.diagDeviceAccess.PropertyGridOpenedInWizardPage)
+                    if (ConnectionState == ConnectionState.Disconnected && !IsSelected && !this.diagDeviceAccess.PropertyGridOpenedInWizardPage)
                         res = true;
                 }
                 catch (COMException)

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using torneTec.Platform.DiagDeviceExtension;
 using System.Runtime.InteropServices;
 using System.ComponentModel;
 using PropertyPages = torneTec.PlatformObjects.PropertyPages;
@@ -168,10 +167,10 @@ namespace torneTec.PlatformObjects
             {
                 try
                 {
-                    // Selection is offered only when connected, with at least one vehicle, and not
+                    // Selection is offered only when disconnected, with at least one vehicle, and not
                     // while the grid is shown inside the wizard page. Any exception from the
                     // device query disables it instead of breaking the grid.
-                    if (diagDeviceAccess.GetConnectionState() == ConnectionState.Connected
+                    if (diagDeviceAccess.GetConnectionState() == ConnectionState.Disconnected
                             && vehicles.Count > 0
                             && !diagDeviceAccess.PropertyGridOpenedInWizardPage)
                     {

@@ -6,14 +6,11 @@ namespace torneTec.PlatformObjects
     using System.ComponentModel;
     using System.Diagnostics.CodeAnalysis;
     using System.Runtime.InteropServices;
-    using torneTec.Common.DSERRORMODULEWRAPPERLib;
-    using torneTec.Common.DSERRORMODULEWRAPPERLib.ErrorCodes;
     using torneTec.Common.ManagedResources;
     using torneTec.Common.Types.Automation;
     using torneTec.PlatformManagement.Automation;
     using Visualization.PropertyGrid;
     using torneTec.Common.Automation;
-    using torneTec.InterfaceDefinitions.PlatformManagement.Automation;
     using torneTec.PlatformObjects.PropertyPages;
 
 

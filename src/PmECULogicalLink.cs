@@ -5,13 +5,11 @@ using System.Drawing.Design;
 using System.Drawing;
 using System.Windows.Forms;
 
-using torneTec.Platform;
 using torneTec.Common;
 using torneTec.Common.InterfaceDefinitions;
 using torneTec.Common.InterfaceDefinitions.Diagnostics;
 using torneTec.Common.Automation;
 using torneTec.Common.ManagedResources;
-using CmnDSType = torneTec.Common.CmnDSGlobalTypes.CmnDSType;
 using torneTec.Visualization;
 using torneTec.Visualization.PropertyGrid;
 using torneTec.PlatformObjects.PropertyPages;

@@ -335,4 +335,30 @@ public interface IDSDiagDevicePropertyPage_REDEF
 [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 		int GetConnectedInterfaceInfos([In, MarshalAs(UnmanagedType.BStr)] string bstrLogicalLinkName, [MarshalAs(UnmanagedType.BStr)] out string pbstrCOMPort, out int plSelectedComPort, out int plCanChannel, [MarshalAs(UnmanagedType.BStr)] out string pbstrOfflineUserID, [MarshalAs(UnmanagedType.BStr)] out string pbstrCanInterface, out int plCanIfType, out int plCanCardIndex);
 	}
+
+	/// <summary>
+	/// COM interface of the diagnostics management (IDSCDiagMngDeviceAccess), redeclared for
+	/// interop with the members for the ODX database and the configurability of the device.
+	/// </summary>
+	[ComImport, Guid("7B8FAB67-D851-4450-B3E1-F7589E890F8A"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+	public interface IDSCDiagMngDeviceAccess_REDEF
+	{
+		/// <summary>
+		/// Returns the files as a CoTaskMem block of tagDSTStructOdxDatabaseFile, which the caller frees.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+		void GetOdxDatabaseInfo([In, MarshalAs(UnmanagedType.BStr)] string bstrDeviceName, [MarshalAs(UnmanagedType.BStr)] out string pbstrOdxDatabaseName, out int plNumberOfFiles, out IntPtr ptOdxDatabaseFiles);
+
+		/// <summary>
+		/// The callee copies the files from the caller's block.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+		void SetOdxDatabaseInfo([In, MarshalAs(UnmanagedType.BStr)] string bstrDeviceName, [In, MarshalAs(UnmanagedType.BStr)] string bstrOdxDatabaseName, [In] int lDirtyFlag, [In] int lNumberOfFiles, [In] IntPtr ptOdxDatabaseFiles);
+
+		/// <summary>
+		/// Greater than 0 when the device is configurable; otherwise the message tells why not.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+		int IsDeviceConfigurable([In, MarshalAs(UnmanagedType.BStr)] string bstrDeviceName, [MarshalAs(UnmanagedType.BStr)] out string pbstrMessage);
+	}
 }

@@ -48,7 +48,7 @@ namespace torneTec.PlatformObjects.Controls
               foreach (ECUDiagnosticsProtocol protocol in ECUDiagnosticEnumExtender.GetAllowedProtocols())
               {
                   // Unknown is not offered, as in the dialog's protocol column.
-                  if (protocol != ECUDiagnosticsProtocol.Unknown)
+                  if (protocol != ECUDiagnosticsProtocol.ecudPT_Undefined)
                   {
                       itemdisp = ECUDiagnosticEnumExtender.GetDisplayName(protocol);
                       // Widest item text in the editor font, so the drop-down shows whole names.

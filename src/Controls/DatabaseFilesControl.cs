@@ -193,9 +193,9 @@ namespace torneTec.PlatformObjects.Controls
                         // database while it is shown as a removed row.
                         file.Valid = true;
 
-                        // Among invalid files, only those flagged RemoveFile are listed, even with
+                        // Among invalid files, only those flagged Invalid (removed) are listed, even with
                         // "show removed" on.
-                        if (file.ModificationType == ModifyOdxFileFlag.RemoveFile)
+                        if (file.ModificationType == ModifyOdxFileFlag.Invalid)
                         {
                             int rowIndex = this.filesGridView.Rows.Add(file.ModificationType, file.Name, file.Extension);
                             this.filesGridView.Rows[rowIndex].Selected = selectedFileNames.Contains(file.Name);
@@ -638,7 +638,7 @@ namespace torneTec.PlatformObjects.Controls
 
         void OnFilesGridViewCellFormatting(object sender, System.Windows.Forms.DataGridViewCellFormattingEventArgs e)
         {
-            if (e.ColumnIndex == ActionColumn.Index)
+            if (e.ColumnIndex == ActionColumn.Index && e.Value is ModifyOdxFileFlag)
             {
                 // Column 0 holds the ModifyOdxFileFlag value added by InitData. Here it is swapped
                 // for an icon and a tooltip for display only, so sorting by this column still uses
@@ -648,22 +648,22 @@ namespace torneTec.PlatformObjects.Controls
 
                 switch (modifyFlag)
                 {
-                    case ModifyOdxFileFlag.AddFile:
+                    case ModifyOdxFileFlag.Add:
                         cell.ToolTipText = DiagDeviceExtensionResources.ODX_DATABASE_CONTROL_FILE_ACTION_ADD_TOOL_TIP;
                         e.Value = this.newIcon;
                         break;
 
-                    case ModifyOdxFileFlag.ReplaceFile:
+                    case ModifyOdxFileFlag.AddAndExisting:
                         cell.ToolTipText = DiagDeviceExtensionResources.ODX_DATABASE_CONTROL_FILE_ACTION_REPLACE_TOOL_TIP;
                         e.Value = this.replaceIcon;
                         break;
 
-                    case ModifyOdxFileFlag.RemoveFile:
+                    case ModifyOdxFileFlag.Invalid:
                         cell.ToolTipText = DiagDeviceExtensionResources.ODX_DATABASE_CONTROL_FILE_ACTION_REMOVE_TOOL_TIP;
                         e.Value = this.deleteIcon;
                         break;
 
-                    case ModifyOdxFileFlag.None:
+                    case ModifyOdxFileFlag.Nothing:
                         cell.ToolTipText = DiagDeviceExtensionResources.ODX_DATABASE_CONTROL_FILE_ACTION_NONE_TOOL_TIP;
                         e.Value = this.unchangedIcon;
                         break;

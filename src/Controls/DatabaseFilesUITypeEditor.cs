@@ -64,7 +64,11 @@ namespace torneTec.PlatformObjects.Controls
                             // The current vehicle is selected again by its short name so that it
                             // is rebuilt from the changed database files.
                             diagDB.VehicleSelection.SelectVehicle(diagDB.VehicleSelection.SelectedVehicle.ShortName);
-                            PmECUDiagnosticsLogicalLinks logLinks = diagDB.VehicleSelection.SelectedVehicle.LogicalLinkSelection;
+                            PmECUDiagnosticsLogicalLinkSelection logLinks = diagDB.VehicleSelection.SelectedVehicle.LogicalLinkSelection;
+                            if (logLinks.IsLogicalLinksUpdateable())
+                            {
+                                logLinks.SetLogicalLinks();
+                            }
                         }
                         catch (System.Runtime.InteropServices.COMException ex)
                         {

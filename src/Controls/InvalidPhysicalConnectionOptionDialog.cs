@@ -8,7 +8,7 @@ namespace torneTec.PlatformObjects.Controls
 {
   /// <summary>
   /// Dialog over exactly two logical links, the previous and the new selection; OK stays disabled
-  /// until a change leaves at most one selected link on OneLineSimulated.
+  /// until a change leaves at most one selected link on ecudSIMULATION.
   /// </summary>
   public class InvalidPhysicalConnectionOptionDialog : System.Windows.Forms.Form
   {
@@ -45,7 +45,7 @@ namespace torneTec.PlatformObjects.Controls
       foreach (torneTec.PlatformManagement.Automation.ECUDiagnosticsProtocol protocol in ECUDiagnosticEnumExtender.GetAllowedProtocols())
       {
         // Unknown is left out of the protocol list so it cannot be picked.
-        if (protocol != torneTec.PlatformManagement.Automation.ECUDiagnosticsProtocol.Unknown)
+        if (protocol != torneTec.PlatformManagement.Automation.ECUDiagnosticsProtocol.ecudPT_Undefined)
         {
           this.protocolColumn.Items.Add(new DiagnosticsLocalizedEnumWrapper(protocol, ECUDiagnosticEnumExtender.GetDisplayName(protocol)));
         }
@@ -70,18 +70,18 @@ namespace torneTec.PlatformObjects.Controls
         // Rows are added in the order of the source grid, so the link with the lower index comes
         // first here too.
         torneTec.PlatformManagement.Automation.ECUDiagnosticsLogicalLinkType newSelectedType = logicalLinks.Item(newSelection.Tag.ToString()).Type;
-        // Both rows start checked and on OneLineSimulated, which is the conflicting state the
+        // Both rows start checked and on ecudSIMULATION, which is the conflicting state the
         // dialog was opened for, so OK starts disabled.
-        this.linkDataGridView.Rows.Add(true, ECUDiagnosticEnumExtender.GetImage(newSelectedType), newSelection.Cells[0].Value, newSelection.Cells[1].Value, torneTec.PlatformManagement.Automation.ECUDiagnosticsPhysicalConnection.OneLineSimulated);
+        this.linkDataGridView.Rows.Add(true, ECUDiagnosticEnumExtender.GetImage(newSelectedType), newSelection.Cells[0].Value, newSelection.Cells[1].Value, torneTec.PlatformManagement.Automation.ECUDiagnosticsPhysicalConnection.ecudSIMULATION);
         torneTec.PlatformManagement.Automation.ECUDiagnosticsLogicalLinkType oldSelectedType = logicalLinks.Item(oldSelection.Tag.ToString()).Type;
-        this.linkDataGridView.Rows.Add(true, ECUDiagnosticEnumExtender.GetImage(oldSelectedType), oldSelection.Cells[0].Value, oldSelection.Cells[1].Value, torneTec.PlatformManagement.Automation.ECUDiagnosticsPhysicalConnection.OneLineSimulated);
+        this.linkDataGridView.Rows.Add(true, ECUDiagnosticEnumExtender.GetImage(oldSelectedType), oldSelection.Cells[0].Value, oldSelection.Cells[1].Value, torneTec.PlatformManagement.Automation.ECUDiagnosticsPhysicalConnection.ecudSIMULATION);
       }
       else
       {
         torneTec.PlatformManagement.Automation.ECUDiagnosticsLogicalLinkType oldSelectedType = logicalLinks.Item(oldSelection.Tag.ToString()).Type;
-        this.linkDataGridView.Rows.Add(true, ECUDiagnosticEnumExtender.GetImage(oldSelectedType), oldSelection.Cells[0].Value, oldSelection.Cells[1].Value, torneTec.PlatformManagement.Automation.ECUDiagnosticsPhysicalConnection.OneLineSimulated);
+        this.linkDataGridView.Rows.Add(true, ECUDiagnosticEnumExtender.GetImage(oldSelectedType), oldSelection.Cells[0].Value, oldSelection.Cells[1].Value, torneTec.PlatformManagement.Automation.ECUDiagnosticsPhysicalConnection.ecudSIMULATION);
         torneTec.PlatformManagement.Automation.ECUDiagnosticsLogicalLinkType newSelectedType = logicalLinks.Item(newSelection.Tag.ToString()).Type;
-        this.linkDataGridView.Rows.Add(true, ECUDiagnosticEnumExtender.GetImage(newSelectedType), newSelection.Cells[0].Value, newSelection.Cells[1].Value, torneTec.PlatformManagement.Automation.ECUDiagnosticsPhysicalConnection.OneLineSimulated);
+        this.linkDataGridView.Rows.Add(true, ECUDiagnosticEnumExtender.GetImage(newSelectedType), newSelection.Cells[0].Value, newSelection.Cells[1].Value, torneTec.PlatformManagement.Automation.ECUDiagnosticsPhysicalConnection.ecudSIMULATION);
 
       }
       // registered the ecu diagnostics logical link collection
@@ -256,11 +256,11 @@ namespace torneTec.PlatformObjects.Controls
         changedRow.Cells[connectionColumn.Index].Value = changedConnection;
 
         // is the resultierende configuration valid, enable the okButton
-        // only OneLineSimulated is an exclusive connection
-        if (changedConnection != torneTec.PlatformManagement.Automation.ECUDiagnosticsPhysicalConnection.OneLineSimulated)
+        // only ecudSIMULATION is an exclusive connection
+        if (changedConnection != torneTec.PlatformManagement.Automation.ECUDiagnosticsPhysicalConnection.ecudSIMULATION)
           this.okButton.Enabled = true;
         // check the only case when the configuration is invalid
-        else if (changedLogicalLink.IsSelected && otherLogicalLink.IsSelected && otherLogicalLink.PhysicalConnection == torneTec.PlatformManagement.Automation.ECUDiagnosticsPhysicalConnection.OneLineSimulated)
+        else if (changedLogicalLink.IsSelected && otherLogicalLink.IsSelected && otherLogicalLink.PhysicalConnection == torneTec.PlatformManagement.Automation.ECUDiagnosticsPhysicalConnection.ecudSIMULATION)
           this.okButton.Enabled = false;
         else
           this.okButton.Enabled = true;
@@ -320,8 +320,8 @@ namespace torneTec.PlatformObjects.Controls
         // is the resultierende configuration valid, enable the okButton
         if(!checkedLogicalLink.IsSelected)
           this.okButton.Enabled = true;
-        // only OneLineSimulated is an exclusive connection
-        else if (checkedLogicalLink.PhysicalConnection != torneTec.PlatformManagement.Automation.ECUDiagnosticsPhysicalConnection.OneLineSimulated || otherLogicalLink.PhysicalConnection != torneTec.PlatformManagement.Automation.ECUDiagnosticsPhysicalConnection.OneLineSimulated || !otherLogicalLink.IsSelected)
+        // only ecudSIMULATION is an exclusive connection
+        else if (checkedLogicalLink.PhysicalConnection != torneTec.PlatformManagement.Automation.ECUDiagnosticsPhysicalConnection.ecudSIMULATION || otherLogicalLink.PhysicalConnection != torneTec.PlatformManagement.Automation.ECUDiagnosticsPhysicalConnection.ecudSIMULATION || !otherLogicalLink.IsSelected)
           this.okButton.Enabled = true;
         // check the only case when the configuration is invalid
         else

@@ -338,7 +338,7 @@ namespace torneTec.PlatformObjects.Controls
             m_logicalLinkSelection = logicalLinkSelection;
             m_wizardPagesHelper = wizardPagesHelper;
                          
-            // The stored int is cast straight to the enum. TREEUNCHANGED or any unknown value
+            // The stored int is cast straight to the enum. NONE or any unknown value
             // leaves all three mode items unchecked, and checkExpanding then falls back to the
             // per-link collapse flags.
             DiagnosticsWizardPagesHelper.TreeCollapseSetting treeSetting = (DiagnosticsWizardPagesHelper.TreeCollapseSetting)m_wizardPagesHelper.ReadIntConfigurationValue("LogicalLinkSelectionControlTreeCollapseSetting", 0);            
@@ -855,7 +855,7 @@ namespace torneTec.PlatformObjects.Controls
             if (dialogRequired)
             {
                 var message = new torneTec.DiagDevice.Messages.IDS_WARN_PR_AND_FG_WILL_BE_DESELECTED();
-                var result = m_wizardPagesHelper.showAnyMessageWithResult(message.MessageCode, torneTec.Common.MessageHandler.Severity.Warning, torneTec.Common.MessageHandler.DialogFormat.OKCancel, message.Parameters);
+                var result = m_wizardPagesHelper.showAnyMessageWithResult(message.MessageCode, torneTec.Common.MessageHandler.Severity.Warning, torneTec.Common.MessageHandler.DialogFormat.OkCancel, message.Parameters);
                 if (result != torneTec.Common.MessageHandler.DialogResultCode.OK)
                 {
                         return false;
@@ -1006,15 +1006,15 @@ namespace torneTec.PlatformObjects.Controls
                 logicalLink.Select();
 
                 // Prevents selection of more than one logical link with a physical connection of type
-                // ECUDiagnosticsPhysicalConnection.LogicalLinksTCPIP
-                if ((ECUDiagnosticsPhysicalConnection)e.Node.Cells[physicalConnectionColumn.Index].Value == ECUDiagnosticsPhysicalConnection.LogicalLinksTCPIP)
+                // ECUDiagnosticsPhysicalConnection.ecudSIMULATION
+                if ((ECUDiagnosticsPhysicalConnection)e.Node.Cells[physicalConnectionColumn.Index].Value == ECUDiagnosticsPhysicalConnection.ecudSIMULATION)
                 {
                     DataGridTreeViewNode selectedNode = e.Node;
                     for (int i = 0; i < logicalLinksDataGridTreeView.RowCount; i++)
                     {
                         DataGridTreeViewNode item = logicalLinksDataGridTreeView.GetNodeForRow(i);
                         if (e.Node.Equals(item) == false
-                            && (ECUDiagnosticsPhysicalConnection)item.Cells[physicalConnectionColumn.Index].Value == ECUDiagnosticsPhysicalConnection.LogicalLinksTCPIP
+                            && (ECUDiagnosticsPhysicalConnection)item.Cells[physicalConnectionColumn.Index].Value == ECUDiagnosticsPhysicalConnection.ecudSIMULATION
                             && item.Checked == true)
                         {
                             InvalidPhysicalConnectionOptionDialog dlg = new InvalidPhysicalConnectionOptionDialog(item, e.Node, m_logicalLinkSelection.LogicalLinks);
@@ -1084,14 +1084,14 @@ namespace torneTec.PlatformObjects.Controls
                     PmECUDiagnosticsLogicalLink logicalLink = m_logicalLinkSelection.LogicalLinks.Item(nodePath);
                     logicalLink.PhysicalConnection = connection;
 
-                    if (connection == ECUDiagnosticsPhysicalConnection.LogicalLinksKLine)
+                    if (connection == ECUDiagnosticsPhysicalConnection.ecudKLINE)
                     {
                         IPmKLineInterfaceSelection klineInterfaceSelection = logicalLink.KLineInterfaceSelection;
                         KLine.KLineInterfaceSelectionDialog dlg = new KLine.KLineInterfaceSelectionDialog(klineInterfaceSelection);
                         dlg.ShowDialog();
                     }
 
-                    if (connection == ECUDiagnosticsPhysicalConnection.LogicalLinksCAN)
+                    if (connection == ECUDiagnosticsPhysicalConnection.ecudCAN)
                     {
                         var diagDeviceCANInterfaceSelection = logicalLink.CANInterfaceSelection as PmDiagDeviceCANInterfaceSelection;
                         PmCANInterfaceSelection canInterfaceSelection = diagDeviceCANInterfaceSelection as PmCANInterfaceSelection;
@@ -1171,8 +1171,8 @@ namespace torneTec.PlatformObjects.Controls
 
         private bool CheckEnableConfigurationButtonCell(ECUDiagnosticsPhysicalConnection connection)
         {
-            if (connection == ECUDiagnosticsPhysicalConnection.LogicalLinksTCPIP ||
-                connection == ECUDiagnosticsPhysicalConnection.LogicalLinksNONE)
+            if (connection == ECUDiagnosticsPhysicalConnection.ecudSIMULATION ||
+                connection == ECUDiagnosticsPhysicalConnection.ecudUndefined)
             {
                 return false;
             }
@@ -1211,7 +1211,7 @@ namespace torneTec.PlatformObjects.Controls
                 ComboBox.ObjectCollection comboValues = comboBox.Items;
                 // If nothing is selected in the combo, the connection becomes NONE, which also
                 // disables the Configure button.
-                ECUDiagnosticsPhysicalConnection currentConnection = ECUDiagnosticsPhysicalConnection.LogicalLinksNONE;
+                ECUDiagnosticsPhysicalConnection currentConnection = ECUDiagnosticsPhysicalConnection.ecudUndefined;
                 DiagnosticsLocalizedEnumWrapper enumWrapper = comboBox.SelectedItem as DiagnosticsLocalizedEnumWrapper;
 
                 if(enumWrapper != null)
@@ -1227,7 +1227,7 @@ namespace torneTec.PlatformObjects.Controls
                     logicalLinksDataGridTreeView.InvalidateCell(configurationCell);
                 }
                 // The TCPIP connection allows to have only on item in treeview
-                if (currentConnection == ECUDiagnosticsPhysicalConnection.LogicalLinksTCPIP)
+                if (currentConnection == ECUDiagnosticsPhysicalConnection.ecudSIMULATION)
                 {
                     node.Cells[physicalConnectionColumn.Index].Value = currentConnection;
                     // A newly chosen TCP/IP connection on a checked row is checked against every
@@ -1241,7 +1241,7 @@ namespace torneTec.PlatformObjects.Controls
                             if (i != cell.RowIndex)
                             {
                                 node = logicalLinksDataGridTreeView.GetNodeForRow(i);
-                                if (node.Checked && (ECUDiagnosticsPhysicalConnection)node.Cells[2].Value == ECUDiagnosticsPhysicalConnection.LogicalLinksTCPIP)
+                                if (node.Checked && (ECUDiagnosticsPhysicalConnection)node.Cells[2].Value == ECUDiagnosticsPhysicalConnection.ecudSIMULATION)
                                 {
                                     DataGridTreeViewNode nodeOrgin = logicalLinksDataGridTreeView.GetNodeForRow(cell.RowIndex);
                                     InvalidPhysicalConnectionOptionDialog dlg = new InvalidPhysicalConnectionOptionDialog(node, nodeOrgin, m_logicalLinkSelection.LogicalLinks);
@@ -1342,7 +1342,7 @@ namespace torneTec.PlatformObjects.Controls
                     return;
                 }
 
-                ECUDiagnosticsProtocol currentProtocol = ECUDiagnosticsProtocol.None;
+                ECUDiagnosticsProtocol currentProtocol = ECUDiagnosticsProtocol.ecudPT_Undefined;
                 DiagnosticsLocalizedEnumWrapper enumWrapper = comboBox.SelectedItem as DiagnosticsLocalizedEnumWrapper;
 
                 if (enumWrapper != null)
@@ -1357,7 +1357,7 @@ namespace torneTec.PlatformObjects.Controls
                     link.Protocol = currentProtocol;
 
                     // Change physical connection when protocol is changed
-                    // To check if the current node has a physical connection ECUDiagnosticsPhysicalConnection.logicalLinksTCPIP,
+                    // To check if the current node has a physical connection ECUDiagnosticsPhysicalConnection.ecudSIMULATION,
                     // which allows to have only one selected physical connection per logical link
                     ECUDiagnosticsPhysicalConnection currentlyCon = (ECUDiagnosticsPhysicalConnection)node.Cells[physicalConnectionColumn.Index].Value;
                     DataGridViewDisableButtonCell configurationCell = node.Cells[configurationColumn.Index] as DataGridViewDisableButtonCell;
@@ -1372,7 +1372,7 @@ namespace torneTec.PlatformObjects.Controls
 
                         if(configurationCell != null)
                         {
-                            configurationCell.Enabled = link.PhysicalConnection != ECUDiagnosticsPhysicalConnection.LogicalLinksTCPIP;
+                            configurationCell.Enabled = link.PhysicalConnection != ECUDiagnosticsPhysicalConnection.ecudSIMULATION;
                             logicalLinksDataGridTreeView.InvalidateCell(configurationCell);
                         }
                     }                     
@@ -1416,7 +1416,7 @@ namespace torneTec.PlatformObjects.Controls
                     else
                     {
                         // This branch is reached when the user unchecks the active mode. The tree
-                        // then falls back to the per-link collapse flags, and TREEUNCHANGED is
+                        // then falls back to the per-link collapse flags, and NONE is
                         // stored.
                         if(!this.handlingContextMenuClick)
                         {
@@ -1427,7 +1427,7 @@ namespace torneTec.PlatformObjects.Controls
                             }                                                        
                         }                                         
 
-                        m_wizardPagesHelper.WriteIntConfigurationValue("LogicalLinkSelectionControlTreeCollapseSetting", (int)DiagnosticsWizardPagesHelper.TreeCollapseSetting.TREEUNCHANGED);
+                        m_wizardPagesHelper.WriteIntConfigurationValue("LogicalLinkSelectionControlTreeCollapseSetting", (int)DiagnosticsWizardPagesHelper.TreeCollapseSetting.NONE);
                     }
                 }
 
@@ -1458,7 +1458,7 @@ namespace torneTec.PlatformObjects.Controls
                             }                            
                         }                        
                         
-                        m_wizardPagesHelper.WriteIntConfigurationValue("LogicalLinkSelectionControlTreeCollapseSetting", (int)DiagnosticsWizardPagesHelper.TreeCollapseSetting.TREEUNCHANGED);
+                        m_wizardPagesHelper.WriteIntConfigurationValue("LogicalLinkSelectionControlTreeCollapseSetting", (int)DiagnosticsWizardPagesHelper.TreeCollapseSetting.NONE);
                     }
                 }
 
@@ -1489,7 +1489,7 @@ namespace torneTec.PlatformObjects.Controls
                             }
                         }
 
-                        m_wizardPagesHelper.WriteIntConfigurationValue("LogicalLinkSelectionControlTreeCollapseSetting", (int)DiagnosticsWizardPagesHelper.TreeCollapseSetting.TREEUNCHANGED);
+                        m_wizardPagesHelper.WriteIntConfigurationValue("LogicalLinkSelectionControlTreeCollapseSetting", (int)DiagnosticsWizardPagesHelper.TreeCollapseSetting.NONE);
                     }
                 }
 
@@ -1546,7 +1546,7 @@ namespace torneTec.PlatformObjects.Controls
                     return true;
                 }
 
-                if (logicalLink.PhysicalConnection == ECUDiagnosticsPhysicalConnection.LogicalLinksCAN)
+                if (logicalLink.PhysicalConnection == ECUDiagnosticsPhysicalConnection.ecudCAN)
                 {
                     if (logicalLink.CANChannel != logicalLinkBackup.CANChannel || 
                         logicalLink.CANInterfaceType != logicalLinkBackup.CANInterfaceType || 
@@ -1557,7 +1557,7 @@ namespace torneTec.PlatformObjects.Controls
                     }
                     return false;
                 }
-                else if (logicalLink.PhysicalConnection == ECUDiagnosticsPhysicalConnection.LogicalLinksKLine)
+                else if (logicalLink.PhysicalConnection == ECUDiagnosticsPhysicalConnection.ecudKLINE)
                 {
                     if (logicalLink.COMPort != logicalLinkBackup.COMPort ||
                         !logicalLink.COMPortAndSerialNumber.Equals(logicalLinkBackup.COMPortAndSerialNumber))

@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using torneTec.Common.HelpAccess;
 using torneTec.PlatformObjects.Controls;
 using torneTec.PlatformManagement.Automation; 
-using torneTec.PlatformManagement.PlatformObjects;
 
 namespace torneTec.PlatformObjects.Controls
 {
@@ -31,8 +30,8 @@ namespace torneTec.PlatformObjects.Controls
             logicalLinkBackup.ShortName = string.Empty;
             logicalLinkBackup.IsSelected = false;
             logicalLinkBackup.IsCollapsed = false;
-            logicalLinkBackup.PhysicalConnection = ECUDiagnosticsPhysicalConnection.CAN;
-            logicalLinkBackup.Protocol = ECUDiagnosticsProtocol.Automatic;
+            logicalLinkBackup.PhysicalConnection = ECUDiagnosticsPhysicalConnection.ecudCAN;
+            logicalLinkBackup.Protocol = ECUDiagnosticsProtocol.ecudPT_Undefined;
             logicalLinkBackup.CANChannelAndSerialNumber = string.Empty;
             logicalLinkBackup.COMPortAndSerialNumber = string.Empty;
             logicalLinkBackup.CANOfflineUserId = string.Empty;

@@ -3,14 +3,9 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
-using torneTec.InterfaceDefinitions.Automation.Xilbut;
-using torneTec.InterfaceDefinitions.DiagnosticInterfaces;
-using DiagDeviceExtension;
 using torneTec.Common;
-using torneTec.Common.Messages;
 using torneTec.DiagDevice.Messages;
 
-using torneTec.Common.CmnDSWrapperGlobTypesWrapper;
 using torneTec.Common.MessageHandler.DotNetAdapter;
 using torneTec.Common.MessageHandler;
 using torneTec.Common.CmnDSBasicDialogsWrapper;
@@ -97,6 +92,29 @@ namespace torneTec.PlatformObjects.PropertyPages
             /// collapse the node and if collapseAll is true all sub nodes
             /// </summary>
             COLLAPSE_ALL = 3
+        }
+
+        /// <summary>
+        /// IDs of the wizard pages, also their help IDs (see DiagDeviceExtensionConstants)
+        /// </summary>
+        public enum DiagDeviceExtensionWizardPageIDs
+        {
+            /// <summary>
+            /// No page of this extension is active
+            /// </summary>
+            DIAG_DEVICE_EXTENSION_NO_PAGE_ACTIVE = 0,
+            /// <summary>
+            /// ODX database files page
+            /// </summary>
+            DIAG_DEVICE_EXTENSION_DATABASE_FILES_PAGE_ID = 11178,
+            /// <summary>
+            /// Vehicle selection page
+            /// </summary>
+            DIAG_DEVICE_EXTENSION_VEHICLE_SELECTION_PAGE_ID = 11179,
+            /// <summary>
+            /// Logical link selection page
+            /// </summary>
+            DIAG_DEVICE_EXTENSION_LOGICAL_LINK_SELECTION_PAGE_ID = 11180
         }
 
         /// <summary>
@@ -404,7 +422,7 @@ namespace torneTec.PlatformObjects.PropertyPages
                 IDS_WARN_VAR_DESCR_WILL_BE_DELETED_ON_FINISH mess = new IDS_WARN_VAR_DESCR_WILL_BE_DELETED_ON_FINISH();
                 DialogResultCode result = showAnyMessageWithResult(mess.MessageCode,
                                                                    Severity.Warning,
-                                                                   DialogFormat.OKCancelMsgBox,
+                                                                   DialogFormat.OkCancel,
                                                                    mess.Parameters);
                 // Any result other than OK leaves the flag unset, so the next relevant file asks
                 // again.

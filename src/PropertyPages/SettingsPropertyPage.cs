@@ -3,10 +3,8 @@ namespace torneTec.PlatformObjects.PropertyPages {
     using torneTec.PlatformObjects;
     using torneTec.Visualization;
     using torneTec.Visualization.PropertyGrid;
-    using torneTec.Common.Diagnostic.DiagComProperties;
     using torneTec.Common.Wizard;
     using torneTec.PlatformManagement.Automation;
-    using torneTec.PlatformManagement.PlatformDescription;
 
     class SettingsPropertyPage : GeneralSettingsBase, IWizardCaptionStringProvider, IWizardPane, torneTec.Common.HelpAccess.IHelpIDSupporter {
         /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
-using CmnDSType = torneTec.Common.CmnDSGlobalTypes.CmnDSType;
 using System.Drawing.Design;
 using System.Windows.Forms;
 using torneTec.Common.Types.Wizard;

@@ -301,4 +301,21 @@ namespace torneTec.DiagDevice.Messages
             this.AddParameter(additionalInfo);
         }
     }
+
+    /// <summary>
+    /// Shown by the logical link page when Next is pressed while the logical links cannot be
+    /// updated; it carries no parameters.
+    /// </summary>
+    public class IDS_NO_LOGICAL_LINKS : BaseMessage
+    {
+        public IDS_NO_LOGICAL_LINKS()
+            : base(Severity.Error)
+        {
+            this.ModuleName = "DiagDevice";
+            this.MainModuleNumber = 6;
+            this.SubModuleNumber = 160;
+            this.MessageCode = 1116;
+            this.DialogFormat = DialogFormat.Ok;
+        }
+    }
 }
