@@ -168,11 +168,11 @@ namespace torneTec.PlatformObjects
         public static string GetSerialNumberFromInterfaceString(string description)
         {
             string serialNumber = String.Empty;
-            // When no colon is found IndexOf gives -1, so startIndex is 0 and the check below
-            // always passes.
+            // When no colon is found IndexOf gives -1, so startIndex is 0 and no serial number is
+            // read.
             int startIndex = description.IndexOf(InterfaceStringSerialNumberBeginDelimiter) + 1;
 
-            if (!description.Equals(String.Empty) && startIndex > -1)
+            if (!description.Equals(String.Empty) && startIndex > 0)
             {
                 // "CAN 3 (S/N: 100900471)": colon at 9 gives start 10, last ")" at 21 gives length
                 // 11, trimmed to "100900471".

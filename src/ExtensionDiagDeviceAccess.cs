@@ -535,7 +535,7 @@ namespace torneTec.PlatformObjects
             }
             else
             {
-                throw new NullReferenceException(DiagDeviceExtensionResources.ERROR_MESSAGE_INTERNAL_INTERFACE_NOT_OBTAINED + " " + typeof(IDSCDiagMngDeviceAccess_REDEF));
+                throw new NullReferenceException(DiagDeviceExtensionResources.ERROR_MESSAGE_INTERNAL_INTERFACE_NOT_OBTAINED + " " + typeof(IDSDiagDevicePropertyPage_REDEF));
             }
         }
 
@@ -557,7 +557,7 @@ namespace torneTec.PlatformObjects
             }
             else
             {
-                throw new NullReferenceException(DiagDeviceExtensionResources.ERROR_MESSAGE_INTERNAL_INTERFACE_NOT_OBTAINED + " " + typeof(IDSCDiagMngDeviceAccess_REDEF));
+                throw new NullReferenceException(DiagDeviceExtensionResources.ERROR_MESSAGE_INTERNAL_INTERFACE_NOT_OBTAINED + " " + typeof(IDSDiagDevicePropertyPage_REDEF));
             }
             selectedVehicleName = vehicleName;
         }
@@ -618,7 +618,7 @@ namespace torneTec.PlatformObjects
             }
             else
             {
-                throw new NullReferenceException(DiagDeviceExtensionResources.ERROR_MESSAGE_INTERNAL_INTERFACE_NOT_OBTAINED + " " + typeof(IDSCDiagMngDeviceAccess_REDEF));
+                throw new NullReferenceException(DiagDeviceExtensionResources.ERROR_MESSAGE_INTERNAL_INTERFACE_NOT_OBTAINED + " " + typeof(IDSDiagDevicePropertyPage_REDEF));
             }
             selectedVehicleName = selectedVehicle;
             vehicleList = extensionVehicleList;
@@ -690,7 +690,7 @@ namespace torneTec.PlatformObjects
             }
             else
             {
-                throw new NullReferenceException(DiagDeviceExtensionResources.ERROR_MESSAGE_INTERNAL_INTERFACE_NOT_OBTAINED + " " + typeof(IDSCDiagMngDeviceAccess_REDEF));
+                throw new NullReferenceException(DiagDeviceExtensionResources.ERROR_MESSAGE_INTERNAL_INTERFACE_NOT_OBTAINED + " " + typeof(IDSDiagDevicePropertyPage_REDEF));
             }
 
             hideProtocolFunctionalGroup = hideFunctionalGroupFlag > 0;
@@ -720,7 +720,7 @@ namespace torneTec.PlatformObjects
             }
             else
             {
-                throw new NullReferenceException(DiagDeviceExtensionResources.ERROR_MESSAGE_INTERNAL_INTERFACE_NOT_OBTAINED + " " + typeof(IDSCDiagMngDeviceAccess_REDEF));
+                throw new NullReferenceException(DiagDeviceExtensionResources.ERROR_MESSAGE_INTERNAL_INTERFACE_NOT_OBTAINED + " " + typeof(IDSDiagDevicePropertyPage_REDEF));
             }
 
             return false;
@@ -756,6 +756,7 @@ namespace torneTec.PlatformObjects
                     structArray[i].ulCANChannel = logicalLinksList.Item(i).CANChannel;
                     structArray[i].ulCANInterfaceType = logicalLinksList.Item(i).CANInterfaceType;
                     structArray[i].bstrCOMInterface = logicalLinksList.Item(i).COMPortAndSerialNumber;
+                    structArray[i].ulCOMPort = logicalLinksList.Item(i).COMPort;
                 }
                 int structureSize = Marshal.SizeOf(typeof(tagDSTStructLogicalLinks));
                 // Logical links are packed into one HGlobal block in the same layout the reader
@@ -787,7 +788,7 @@ namespace torneTec.PlatformObjects
             }
             else
             {
-                throw new NullReferenceException(DiagDeviceExtensionResources.ERROR_MESSAGE_INTERNAL_INTERFACE_NOT_OBTAINED + " " + typeof(IDSCDiagMngDeviceAccess_REDEF));
+                throw new NullReferenceException(DiagDeviceExtensionResources.ERROR_MESSAGE_INTERNAL_INTERFACE_NOT_OBTAINED + " " + typeof(IDSDiagDevicePropertyPage_REDEF));
             }
         }
 
@@ -930,7 +931,7 @@ namespace torneTec.PlatformObjects
             }
             else
             {
-                throw new NullReferenceException(DiagDeviceExtensionResources.ERROR_MESSAGE_INTERNAL_INTERFACE_NOT_OBTAINED + " " + typeof(IDSCDiagMngDeviceAccess_REDEF));
+                throw new NullReferenceException(DiagDeviceExtensionResources.ERROR_MESSAGE_INTERNAL_INTERFACE_NOT_OBTAINED + " " + typeof(IDSDiagDevicePropertyPage_REDEF));
             }
 
             interfaceList = returnList;

@@ -70,6 +70,7 @@ namespace torneTec.PlatformObjects
         {
 
             this.dirty = false;
+            this.fireListChangedEvents = true;
             this.valid = true;
             this.allFilesDictionary = new Dictionary<String,PmECUDiagnosticsDatabaseFile>();
             this.activeFileList = new List<PmECUDiagnosticsDatabaseFile>();

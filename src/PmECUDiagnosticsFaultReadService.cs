@@ -470,6 +470,41 @@ namespace torneTec.PlatformObjects
             }
         }
 
+        bool IPmECUDiagnosticsFaultreadService.IsSelected
+        {
+            get
+            {
+                STAInvoker.STACallWrapper<bool> d;
+                if (m_STAInvoker.InvokeRequired)
+                {
+                    d = new STAInvoker.STACallWrapper<bool>(() => ((IPmECUDiagnosticsFaultreadService)this).IsSelected);
+                    return m_STAInvoker.Call(d);
+                }
+                else
+                {
+                    using (new AutomationFlag(true))
+                    {
+                        return IsSelected;
+                    }
+                }
+            }
+        }
+
+        void IPmECUDiagnosticsFaultreadService.Select()
+        {
+            if (m_STAInvoker.InvokeRequired)
+            {
+                m_STAInvoker.Call(new STAInvoker.STACallWrapperVoid(() => ((IPmECUDiagnosticsFaultreadService)this).Select()));
+            }
+            else
+            {
+                using (new AutomationFlag(true))
+                {
+                    Select();
+                }
+            }
+        }
+
         #endregion Implementation of IPmECUDiagnosticsFaultreadService
     }
 }

@@ -92,7 +92,7 @@ namespace torneTec.PlatformObjects
                 // with the same name exists again.
                 if ((item as PmECUDiagnosticsFaultreadService).Valid)
                 {
-                    itemToSearch = (item as PmECUDiagnosticsFaultreadService).ShortName;
+                    itemToSearch = (item as PmECUDiagnosticsFaultreadService).UniqueName;
                 }
                 else
                 {
@@ -227,7 +227,7 @@ namespace torneTec.PlatformObjects
                     // them.
                     currentFaultread = faultread;
                 }
-                faultread.SetFaultreadServiceConfiguration(this.parentConfiguration);
+                currentFaultread.SetFaultreadServiceConfiguration(this.parentConfiguration);
                 this.faultReadServicesList.Add(currentFaultread);
             }
         }

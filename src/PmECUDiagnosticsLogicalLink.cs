@@ -44,9 +44,9 @@ namespace torneTec.PlatformObjects
     //true if logical link is selected?
     private bool selected;
     //ecu diagnostic physical connection type
-    private ECUDiagnosticsPhysicalConnection physicalConnection;
+    internal ECUDiagnosticsPhysicalConnection physicalConnection;
     //ecu protocol type
-    private ECUDiagnosticsProtocol protocol;
+    internal ECUDiagnosticsProtocol protocol;
     //ecu diagnostic logical link type
     private ECUDiagnosticsLogicalLinkType logicalLinkType;
     // enabled
@@ -634,9 +634,7 @@ namespace torneTec.PlatformObjects
           //before changing the CAN channel, serialnumber should be updated first
           if (this.SerialNumber.Length > 0)
           { 
-            // The serial number is read and written back while the old channel index is still
-            // stored.
-            this.SerialNumber = this.SerialNumber;
+            this.CANChannelAndSerialNumber = DiagDeviceExtensionConstants.GetInterfaceNameFromChannelAndSerialNumber("CAN", (int)value, this.SerialNumber);
           }
           
           //change the CAN channel value
@@ -1229,8 +1227,7 @@ namespace torneTec.PlatformObjects
     {
       get
       {
-        // This always reports true, whatever the connection info holds.
-        return true;
+        return connectionInfo.CanInterface.Equals(DiagDeviceExtensionConstants.CANofflineConfiguration);
       }
     }
 
@@ -1735,6 +1732,10 @@ namespace torneTec.PlatformObjects
         {
           COMPortAndSerialNumber = value.Channel.InterfaceName;
         }
+        // The number of a "COM<n>" port goes with it, 0 for automatic or a K-Line interface.
+        uint comPort;
+        uint.TryParse(COMPortAndSerialNumber.Replace("COM", String.Empty), out comPort);
+        this.COMPort = comPort;
       }
     }
 

@@ -337,7 +337,7 @@ namespace torneTec.PlatformObjects
             // state. Only the variable-description notification is raised.
             createVarDesc = false;
             hideFunctionalGroupAndProtocolNodes = false;
-            FirePropertyChanged("CreateVariableDescriptionForSelectedLogicalLinks");
+            FirePropertyChanged("CreateVariableDescriptionForSelectedLogicalLinks4GUI");
         }
 
 

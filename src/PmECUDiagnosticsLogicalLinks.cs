@@ -278,14 +278,14 @@ namespace torneTec.PlatformObjects
                      (logicalLink.Parent != null) &&
                      (logicalLink.Parent.PhysicalConnection != ECUDiagnosticsPhysicalConnection.ecudUndefined))
                 {
-                    logicalLink.PhysicalConnection = logicalLink.Parent.PhysicalConnection;
+                    logicalLink.physicalConnection = logicalLink.Parent.PhysicalConnection;
                 }
                 if ((logicalLink.Type == ECUDiagnosticsLogicalLinkType.ecudtEthernet) &&
                     (logicalLink.Protocol == ECUDiagnosticsProtocol.ecudPT_Undefined) &&
                      (logicalLink.Parent != null) &&
                      (logicalLink.Parent.Protocol != ECUDiagnosticsProtocol.ecudPT_Undefined))
                 {
-                    logicalLink.Protocol = logicalLink.Parent.Protocol;
+                    logicalLink.protocol = logicalLink.Parent.Protocol;
                 }
             }
 

@@ -364,8 +364,8 @@ namespace torneTec.PlatformObjects
                 // fail while connecting or disconnecting; the finally block re-enables them.
                 this.diagDeviceAccess.SuppressDeviceErrorMessages();
                 // Read after SelectVehicle, so this is the newly selected vehicle's link
-                // selection. It is null-dereferenced if selection left no vehicle selected.
-                torneTec.PlatformObjects.PmECUDiagnosticsLogicalLinkSelection logLinkSelection = this.vehicleSelection.SelectedVehicle.LogicalLinkSelection;
+                // selection.
+                torneTec.PlatformObjects.PmECUDiagnosticsLogicalLinkSelection logLinkSelection = this.vehicleSelection.InternalSelectedVehicleObject.LogicalLinkSelection;
                 try
                 {
                     try

@@ -28,8 +28,9 @@ namespace torneTec.PlatformObjects
             torneTec.PlatformManagement.Automation.ECUDiagnosticsLogicalLinkType lltype = (torneTec.PlatformManagement.Automation.ECUDiagnosticsLogicalLinkType)this.PropertyHolder.Value;
             Image img = ECUDiagnosticEnumExtender.GetImage(lltype);
             // Draws at the image's own size from the cell's top-left corner, without scaling to
-            // the cell bounds.
-            e.Graphics.DrawImage(img, Cell.Bounds.X, Cell.Bounds.Y, img.Width, img.Height);
+            // the cell bounds; a link type without an image leaves the cell empty.
+            if (img != null)
+                e.Graphics.DrawImage(img, Cell.Bounds.X, Cell.Bounds.Y, img.Width, img.Height);
         }
     }
 
@@ -239,7 +240,7 @@ namespace torneTec.PlatformObjects
 
             if (propertyName.StartsWith("CANInterface_AutomaticAssignment"))
             {
-                if (this.logicalLink.Automatic)
+                if (this.logicalLink.Automatic && !propertyName.EndsWith("__ForConnect"))
                 {
                     propertyValue = 1;
                 }
@@ -252,7 +253,7 @@ namespace torneTec.PlatformObjects
 
             if (propertyName.StartsWith("CANInterface_OfflineConfiguration"))
             {
-                propertyValue = (this.logicalLink.OfflineConfiguration) ? 1 : 0;
+                propertyValue = (propertyName.EndsWith("__ForConnect") ? this.logicalLink.ConnectedViaOfflineConfiguration : this.logicalLink.OfflineConfiguration) ? 1 : 0;
                 return true;
             }
 

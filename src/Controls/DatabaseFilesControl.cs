@@ -293,7 +293,7 @@ namespace torneTec.PlatformObjects.Controls
         {
             DataGridViewSelectedRowCollection selectedRows = this.filesGridView.SelectedRows;
 
-            if (selectedRows.Count > 0)
+            if (selectedRows.Count > 0 && selectedRows[selectedRows.Count - 1].Cells[this.FilenameColumn.Index].Value != null)
             {
                 // The details show the last entry of SelectedRows.
                 DataGridViewRow lastSelectedRow = selectedRows[selectedRows.Count - 1];
@@ -311,7 +311,7 @@ namespace torneTec.PlatformObjects.Controls
                     details.Append(DiagDeviceExtensionResources.ODX_DATABASE_CONTROL_DETAILS_FILENAME).Append(":\t").Append(file.Name).Append("\r\n");
                     details.Append(DiagDeviceExtensionResources.ODX_DATABASE_CONTROL_DETAILS_FILEPATH).Append(":\t").Append(file.SourcePath).Append("\r\n");
                     details.Append(DiagDeviceExtensionResources.ODX_DATABASE_CONTROL_DETAILS_FILEDATE).Append(":\t\t").Append(file.Date).Append("\r\n");
-                    details.Append(DiagDeviceExtensionResources.ODX_DATABASE_CONTROL_DETAILS_FILEPATH_USED_IN_CONTROL).Append(":\t\t").Append(file.Extension);
+                    details.Append(DiagDeviceExtensionResources.ODX_DATABASE_CONTROL_DETAILS_FILETYPE).Append(":\t\t").Append(file.Extension);
 
                     this.fileDetailTextBox.Text = details.ToString();
                     file.Valid = wasValid;
@@ -528,6 +528,10 @@ namespace torneTec.PlatformObjects.Controls
                 {
                     IDS_ERROR_NO_VI_FOR_ODX messageNotAllFilesLoaded = new IDS_ERROR_NO_VI_FOR_ODX();
                     this.wizardPagesHelper.showErrorMessage(messageNotAllFilesLoaded);
+                    if (this.databaseChanged)
+                    {
+                        returnFromWaitState();
+                    }
 
                     return false;
                 }

@@ -1057,7 +1057,8 @@ namespace torneTec.PlatformObjects.Controls
                             else
                             {
                                 // Closing the conflict dialog without OK keeps the earlier TCP/IP
-                                // link and cancels this check.
+                                // link, deselects the new one again and cancels this check.
+                                logicalLink.Deselect();
                                 e.Cancel = true;
                             }  
                         }

@@ -523,7 +523,7 @@ namespace torneTec.PlatformObjects.PropertyPages
                                     switch (result)
                                     {
                                         case FileReplaceDialog.eFileReplaceDialogResult.eFileReplaceNo:
-                                            break;
+                                            continue;
 
                                         case FileReplaceDialog.eFileReplaceDialogResult.eFileReplaceYes:
                                             // Add is called again with a path already in the list;
@@ -538,7 +538,7 @@ namespace torneTec.PlatformObjects.PropertyPages
 
                                         case FileReplaceDialog.eFileReplaceDialogResult.eFileReplaceNoAll:
                                             noAll = true;
-                                            break;
+                                            continue;
 
                                         // Covers eFileReplaceCancel, the dialog's initial result;
                                         // sets cancel so the loop ends after this file.
@@ -558,8 +558,11 @@ namespace torneTec.PlatformObjects.PropertyPages
                                 database.DatabaseFiles.Add(filenamePath);
                             }
                             //add child message for every successfull added file
-                            IDS_FILE_ADD_SUCCESSFUL childMess = new IDS_FILE_ADD_SUCCESSFUL(System.IO.Path.GetFileName(filenamePath), filenamePath);
-                            childMessList.Add(childMess);
+                            if (!cancel)
+                            {
+                                IDS_FILE_ADD_SUCCESSFUL childMess = new IDS_FILE_ADD_SUCCESSFUL(System.IO.Path.GetFileName(filenamePath), filenamePath);
+                                childMessList.Add(childMess);
+                            }
                         }
                         catch (ArgumentException e)
                         {

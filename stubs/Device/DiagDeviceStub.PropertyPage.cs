@@ -6,6 +6,7 @@ using System.IO.Ports;
 using System.Linq;
 using System.Runtime.InteropServices;
 using torneTec.Common.InterfaceDefinitions.Diagnostics;
+using torneTec.PlatformManagement.Automation;
 using torneTec.PlatformObjects;
 
 namespace torneTec.DiagDevice.Stub
@@ -15,10 +16,10 @@ namespace torneTec.DiagDevice.Stub
         /// <summary>
         /// The CAN interfaces the CAN API knows; the interface type is the index + 1.
         /// </summary>
-        private static readonly (string Vendor, string Name, bool SupportsUserId)[] canInterfaces =
+        private static readonly (string Vendor, string Name, bool SupportsUserId, string SerialNumber)[] canInterfaces =
         {
-            ("torneTec", "DCI-CAN2", true),
-            ("Virtual CAN", "Virtual", false),
+            ("torneTec", "DCI-CAN2", true, "100900471"),
+            ("Virtual CAN", "Virtual", false, string.Empty),
         };
 
         public string GetDiagDeviceName()
@@ -49,8 +50,15 @@ namespace torneTec.DiagDevice.Stub
             ptvehinVehicleInformations = ToBlock(vehicles);
         }
 
+        /// <summary>
+        /// Selects a vehicle of the database; any other name is a device error.
+        /// </summary>
         public void SetSelectedVehicle(string bstrVehicleShortName)
         {
+            if (!this.working.Vehicles.Any(v => v.ShortName == bstrVehicleShortName))
+            {
+                throw this.DeviceError(new torneTec.DiagDevice.Messages.IDS_EMPTY_STRING("The vehicle " + bstrVehicleShortName + " is not in the ODX database."));
+            }
             this.working.SelectedVehicle = bstrVehicleShortName;
         }
 
@@ -128,14 +136,20 @@ namespace torneTec.DiagDevice.Stub
         }
 
         /// <summary>
-        /// While connected, the configured interface of a selected link (returns 0); otherwise empty
-        /// values (returns 1).
+        /// While connected, the configured interface of a selected link (returns 0), for a CAN link with
+        /// automatic assignment channel 1 of the first CAN interface; otherwise empty values (returns 1).
         /// </summary>
         public int GetConnectedInterfaceInfos(string bstrLogicalLinkName, out string pbstrCOMPort, out int plSelectedComPort, out int plCanChannel, out string pbstrOfflineUserID, out string pbstrCanInterface, out int plCanIfType, out int plCanCardIndex)
         {
             OdxVehicle vehicle = this.SelectedVehicle();
             OdxLink link = vehicle != null ? vehicle.Links.FirstOrDefault(l => l.ShortName == bstrLogicalLinkName) : null;
             tagDSTStructLogicalLinks settings = this.Connected && link != null ? this.LinkSettings(link) : default(tagDSTStructLogicalLinks);
+            if (settings.ulPhysicalVehicleLinkType == (uint)ECUDiagnosticsPhysicalConnection.ecudCAN && settings.ulCANInterfaceType == 0)
+            {
+                settings.ulCANInterfaceType = 1;
+                settings.ulCANChannel = 1;
+                settings.bstrCANInterface = DiagDeviceExtensionConstants.GetInterfaceNameFromChannelAndSerialNumber("CAN", 1, canInterfaces[0].SerialNumber);
+            }
             pbstrCOMPort = settings.bstrCOMInterface ?? string.Empty;
             plSelectedComPort = (int)settings.ulCOMPort;
             plCanChannel = (int)settings.ulCANChannel;
@@ -170,9 +184,9 @@ namespace torneTec.DiagDevice.Stub
             throw new NotImplementedException();
         }
 
-        private static (string Vendor, string Name, bool SupportsUserId) CanInterface(uint type)
+        private static (string Vendor, string Name, bool SupportsUserId, string SerialNumber) CanInterface(uint type)
         {
-            return type >= 1 && type <= canInterfaces.Length ? canInterfaces[type - 1] : (string.Empty, string.Empty, false);
+            return type >= 1 && type <= canInterfaces.Length ? canInterfaces[type - 1] : (string.Empty, string.Empty, false, string.Empty);
         }
 
         /// <summary>

@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Runtime.InteropServices.ComTypes;
 using torneTec.Common.InterfaceDefinitions.DeviceInterfacesLib;
@@ -295,7 +296,9 @@ namespace torneTec.DiagDevice.Stub
         }
 
         /// <summary>
-        /// Copies the structures into one CoTaskMem block (IntPtr.Zero for none).
+        /// Copies the structures into one CoTaskMem block (IntPtr.Zero for none). Each string gets a
+        /// CoTaskMem copy of its own: Mono's StructureToPtr points LPWStr fields into the managed
+        /// strings, which the garbage collector may move before the caller reads them.
         /// </summary>
         private static IntPtr ToBlock<T>(IList<T> items)
         {
@@ -304,6 +307,10 @@ namespace torneTec.DiagDevice.Stub
             for (int i = 0; i < items.Count; i++)
             {
                 Marshal.StructureToPtr(items[i], block + (i * size), false);
+                foreach (FieldInfo field in typeof(T).GetFields().Where(f => f.FieldType == typeof(string)))
+                {
+                    Marshal.WriteIntPtr(block + (i * size), (int)Marshal.OffsetOf(typeof(T), field.Name), Marshal.StringToCoTaskMemUni((string)field.GetValue(items[i])));
+                }
             }
             return block;
         }

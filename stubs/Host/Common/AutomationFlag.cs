@@ -4,7 +4,8 @@ using System;
 namespace torneTec.Common.Automation
 {
     /// <summary>
-    /// While an instance created with true is not disposed, IsAutomated is true on its thread.
+    /// While an instance created with true is not disposed, IsAutomated is true on its thread; one
+    /// created with false ends the scopes around it until it is disposed (the host's own calls).
     /// </summary>
     public class AutomationFlag : IDisposable
     {
@@ -13,12 +14,19 @@ namespace torneTec.Common.Automation
 
         private bool counted;
 
+        private int suspendedScopes;
+
         public AutomationFlag(bool automated)
         {
             if (automated)
             {
                 automatedScopes++;
                 this.counted = true;
+            }
+            else
+            {
+                this.suspendedScopes = automatedScopes;
+                automatedScopes = 0;
             }
         }
 
@@ -43,6 +51,8 @@ namespace torneTec.Common.Automation
                 this.counted = false;
                 automatedScopes--;
             }
+            automatedScopes += this.suspendedScopes;
+            this.suspendedScopes = 0;
         }
     }
 }

@@ -2,7 +2,9 @@
 // the host services of a platform, routes the device's events to it and provides the platform's
 // state (connection, calibration, measurement) to the host and to scripts.
 using System;
+using System.ComponentModel;
 using System.Runtime.InteropServices;
+using torneTec.Common.Automation;
 using torneTec.Common.InterfaceDefinitions.DeviceInterfacesLib;
 using torneTec.Common.MessageHandler.ComAdapter;
 using torneTec.Common.MessageHandler.DotNetAdapter;
@@ -83,11 +85,13 @@ namespace torneTec.PlatformObjects
         /// <summary>
         /// Gets the device of the platform.
         /// </summary>
+        [Browsable(false)]
         public IDSDevice Device { get; private set; }
 
         /// <summary>
         /// Gets the object to lock on for the platform.
         /// </summary>
+        [Browsable(false)]
         public object SyncRoot
         {
             get
@@ -99,11 +103,13 @@ namespace torneTec.PlatformObjects
         /// <summary>
         /// Gets or sets whether the platform is disposed.
         /// </summary>
+        [Browsable(false)]
         public bool Disposed { get; protected set; }
 
         /// <summary>
         /// Gets the device's error module holding the message stacks.
         /// </summary>
+        [Browsable(false)]
         public IDSErrorModule ErrorModuleWrapper
         {
             get
@@ -137,6 +143,7 @@ namespace torneTec.PlatformObjects
             }
         }
 
+        [Browsable(false)]
         public string UniqueName
         {
             get
@@ -161,6 +168,7 @@ namespace torneTec.PlatformObjects
             }
         }
 
+        [Browsable(false)]
         public PlatformType Type
         {
             get
@@ -169,6 +177,7 @@ namespace torneTec.PlatformObjects
             }
         }
 
+        [Browsable(false)]
         public bool IsAssignable
         {
             get
@@ -177,6 +186,7 @@ namespace torneTec.PlatformObjects
             }
         }
 
+        [Browsable(false)]
         public Capabilities Capabilities
         {
             get
@@ -185,6 +195,7 @@ namespace torneTec.PlatformObjects
             }
         }
 
+        [Browsable(false)]
         public object VariableDescriptions
         {
             get
@@ -193,6 +204,7 @@ namespace torneTec.PlatformObjects
             }
         }
 
+        [Browsable(false)]
         public object ActiveVariableDescription
         {
             get
@@ -287,6 +299,7 @@ namespace torneTec.PlatformObjects
             }
         }
 
+        [Browsable(false)]
         public PlugState PlugState
         {
             get
@@ -295,6 +308,7 @@ namespace torneTec.PlatformObjects
             }
         }
 
+        [Browsable(false)]
         public PlatformCalibrationState CalibrationState
         {
             get
@@ -303,6 +317,7 @@ namespace torneTec.PlatformObjects
             }
         }
 
+        [Browsable(false)]
         public PlatformProposedCalibrationState ProposedCalibrationState
         {
             get
@@ -311,6 +326,7 @@ namespace torneTec.PlatformObjects
             }
         }
 
+        [Browsable(false)]
         public MeasurementState MeasurementState
         {
             get
@@ -462,13 +478,19 @@ namespace torneTec.PlatformObjects
             public int OnPlatformConnected()
             {
                 this.platform.connectionState = ConnectionState.Connected;
-                return this.Connection != null ? this.Connection.OnPlatformConnected() : 0;
+                using (new AutomationFlag(false))
+                {
+                    return this.Connection != null ? this.Connection.OnPlatformConnected() : 0;
+                }
             }
 
             public int OnPlatformDisconnected()
             {
                 this.platform.connectionState = ConnectionState.Disconnected;
-                return this.Connection != null ? this.Connection.OnPlatformDisconnected() : 0;
+                using (new AutomationFlag(false))
+                {
+                    return this.Connection != null ? this.Connection.OnPlatformDisconnected() : 0;
+                }
             }
 
             public int OnPlatformPlugged()
