@@ -11,9 +11,7 @@ using Xunit;
 using torneTec.Common.CmnDSBasicDialogsWrapper;
 using torneTec.Common.InterfaceDefinitions.Diagnostics;
 using torneTec.Common.MessageHandler;
-using torneTec.Common.MessageHandler.DotNetAdapter;
 using torneTec.Common.Types.Wizard;
-using torneTec.Common.Wizard;
 using torneTec.PlatformManagement.Automation;
 using torneTec.PlatformObjects;
 using torneTec.PlatformObjects.Controls;
@@ -26,23 +24,8 @@ namespace DiagDeviceExtension.Tests
     /// The database and its files: wizard page 1, the grid's database editor, the grid's name and
     /// Update rows, and the IPm* database interfaces.
     /// </summary>
-    public class DatabaseTests : IDisposable
+    public class DatabaseTests
     {
-        private readonly List<string> shown = new List<string>();
-        private DialogResultCode answer = DialogResultCode.OK;
-
-        public DatabaseTests()
-        {
-            MessageHandlerBase.DisplayHook = (caption, texts, severity, format) => { this.shown.AddRange(texts); return this.answer; };
-        }
-
-        public void Dispose()
-        {
-            MessageHandlerBase.DisplayHook = null;
-            WizardDialog.ShowWizardHook = null;
-            DSCFileDialogWrapper.SelectFilesHook = null;
-        }
-
         [Fact]
         public void WizardPageOneImportsRemovesReloadsRenamesAndNextWritesTheDevice()
         {
@@ -72,7 +55,7 @@ namespace DiagDeviceExtension.Tests
                     Assert.Equal("Fleet: a.odx b.odx", DeviceDatabase(host));
                     Assert.Equal(2, host.Database.VehicleSelection.Vehicles.Count);
                 });
-                Assert.Empty(this.shown);
+                Assert.Empty(host.Shown);
             }
         }
 
@@ -323,16 +306,16 @@ namespace DiagDeviceExtension.Tests
                 links.Update();
                 RunWizard(host, (d, page) =>
                 {
-                    this.answer = DialogResultCode.Cancel;
+                    host.Answer = DialogResultCode.Cancel;
                     Menu(page, "stripMenuRemoveFiles");
                     Assert.Equal(new[] { "db.odx" }, Column(page, "FilenameColumn"));
-                    this.answer = DialogResultCode.OK;
+                    host.Answer = DialogResultCode.OK;
                     Menu(page, "stripMenuRemoveFiles");
                     Assert.Empty(Column(page, "FilenameColumn"));
                 });
 
                 string warning = "The variable description will be deleted when you finish. Do you want to continue?";
-                Assert.Equal(new[] { warning, warning }, this.shown);
+                Assert.Equal(new[] { warning, warning }, host.Shown);
             }
         }
 
@@ -360,7 +343,7 @@ namespace DiagDeviceExtension.Tests
                     Assert.Equal("Fleet", Find<TextBox>(page, "dbNameTextBox").Text);
                 });
 
-                Assert.Equal(new[] { "The ODX database name \"" + name + "\" is not valid." }, this.shown);
+                Assert.Equal(new[] { "The ODX database name \"" + name + "\" is not valid." }, host.Shown);
             }
         }
 
@@ -377,21 +360,13 @@ namespace DiagDeviceExtension.Tests
                     Assert.True(Find<Button>(page, "btnImport").Enabled && Find<DataGridView>(page, "filesGridView").Enabled);
                 });
 
-                Assert.Equal(new[] { "The ODX database contains no vehicle information." }, this.shown);
+                Assert.Equal(new[] { "The ODX database contains no vehicle information." }, host.Shown);
             }
         }
 
         private static void RunWizard(TestHost host, Action<WizardDialog, DatabaseFilesControl> steps)
         {
-            WizardDialog.ShowWizardHook = d => steps(d, (DatabaseFilesControl)d.CurrentPane);
-            using (WizardDialog dialog = new WizardDialog())
-            {
-                foreach (object pane in host.Platform.ProvideWizardPages(WizardPurpose.PlatformSetup, 0))
-                {
-                    dialog.AddWizardPane(pane);
-                }
-                dialog.ShowWizard();
-            }
+            host.RunWizard(d => steps(d, (DatabaseFilesControl)d.CurrentPane));
         }
 
         private static List<string> Names(IPmECUDiagnosticsDatabaseFiles files)

@@ -12,10 +12,8 @@ using Timer = System.Windows.Forms.Timer;
 using Xunit;
 using torneTec.Common.InterfaceDefinitions.Diagnostics;
 using torneTec.Common.MessageHandler;
-using torneTec.Common.MessageHandler.DotNetAdapter;
 using torneTec.Common.Types.DataGridTreeView;
 using torneTec.Common.Types.Wizard;
-using torneTec.Common.Wizard;
 using torneTec.PlatformManagement.Automation;
 using torneTec.PlatformObjects;
 using torneTec.PlatformObjects.CAN;
@@ -30,24 +28,9 @@ namespace DiagDeviceExtension.Tests
     public class LogicalLinkTests : IDisposable
     {
         private readonly TestHost host = new TestHost();
-        private readonly List<string> shown = new List<string>();
-        private DialogResultCode answer = DialogResultCode.OK;
-
-        public LogicalLinkTests()
-        {
-            MessageHandlerBase.DisplayHook = (caption, texts, severity, format) =>
-            {
-                this.shown.Add(string.Join(" / ", texts));
-                return this.answer;
-            };
-        }
 
         public void Dispose()
         {
-            MessageHandlerBase.DisplayHook = null;
-            WizardDialog.ShowWizardHook = null;
-            DSCANInterfaceSelectionDialog.ChooseChannel = null;
-            KLineInterfaceSelectionDialog.ChooseChannel = null;
             this.host.Dispose();
         }
 
@@ -186,7 +169,7 @@ namespace DiagDeviceExtension.Tests
             this.RunLinkPage((page, tree, wizard) =>
             {
                 Assert.False(wizard.Next());
-                Assert.Equal(new[] { "There are no logical links to select." }, this.shown);
+                Assert.Equal(new[] { "There are no logical links to select." }, this.host.Shown);
                 Node(tree, "Van_Group").Checked = true;
                 Node(tree, "Van_Engine").Checked = true;
                 Assert.False(Node(tree, "Van_Group").Checked);
@@ -199,7 +182,7 @@ namespace DiagDeviceExtension.Tests
 
             Assert.Equal(new[] { "Van_Body", "Van_Gearbox" }, this.DeviceSelected());
             Assert.Equal(2, selection.ActiveLogicalLinks.Count);
-            Assert.Single(this.shown);
+            Assert.Single(this.host.Shown);
         }
 
         [Fact]
@@ -213,23 +196,23 @@ namespace DiagDeviceExtension.Tests
             {
                 CheckBox createVarDesc = (CheckBox)page.Controls.Find("createVarDescCheckBox", true)[0];
                 Assert.True(createVarDesc.Checked);
-                this.answer = DialogResultCode.Cancel;
+                this.host.Answer = DialogResultCode.Cancel;
                 Node(tree, "Van_Body").Checked = true;
                 Assert.False(Node(tree, "Van_Body").Checked);
-                this.answer = DialogResultCode.No;
+                this.host.Answer = DialogResultCode.No;
                 createVarDesc.Checked = false;
                 Assert.True(createVarDesc.Checked);
-                this.answer = DialogResultCode.OK;
+                this.host.Answer = DialogResultCode.OK;
                 Node(tree, "Van_Body").Checked = true;
                 Node(tree, "Van_Gearbox").Checked = true;
-                this.answer = DialogResultCode.Yes;
+                this.host.Answer = DialogResultCode.Yes;
                 createVarDesc.Checked = false;
                 Assert.True(wizard.Finish());
             });
 
             string onFinish = "The variable description will be deleted when you finish. Do you want to continue?";
             string now = "The variable description will be deleted. Do you want to continue?";
-            Assert.Equal(new[] { onFinish, now, onFinish, now }, this.shown);
+            Assert.Equal(new[] { onFinish, now, onFinish, now }, this.host.Shown);
             Assert.Equal(new[] { "Van_Body", "Van_Gearbox" }, this.DeviceSelected());
             Assert.Equal(0, this.Device().VarDesc);
         }
@@ -241,10 +224,10 @@ namespace DiagDeviceExtension.Tests
             this.RunLinkPage((page, tree, wizard) =>
             {
                 Node(tree, "Lab_Functional").Checked = true;
-                this.answer = DialogResultCode.Cancel;
+                this.host.Answer = DialogResultCode.Cancel;
                 Menu(page, "Hide Protocol and Functional Group Logical Links").PerformClick();
                 Assert.Equal(10, tree.Rows.Count);
-                this.answer = DialogResultCode.OK;
+                this.host.Answer = DialogResultCode.OK;
                 Menu(page, "Hide Protocol and Functional Group Logical Links").PerformClick();
                 Assert.Equal(new[] { "Lab_Group", "Lab_Engine" }, tree.Rows.Cast<DataGridTreeViewNode>().Select(n => n.Tag));
 
@@ -261,7 +244,7 @@ namespace DiagDeviceExtension.Tests
             });
 
             string question = "The selected protocol and functional group logical links will be deselected. Do you want to continue?";
-            Assert.Equal(new[] { question, question }, this.shown);
+            Assert.Equal(new[] { question, question }, this.host.Shown);
             Assert.Equal(new[] { "Lab_Engine" }, this.DeviceSelected());
             Assert.Equal(1, this.Device().Hide);
             this.RunLinkPage((page, tree, wizard) =>
@@ -348,7 +331,7 @@ namespace DiagDeviceExtension.Tests
             Assert.Equal(1, this.Device().VarDesc);
             object active = rows["ActiveLogicalLinks"].GetValue(selection);
             Assert.Equal(new[] { "Van_Body", "Van_Engine" }, grid.GetRows(active).Cast<PropertyDescriptor>().Select(r => r.DisplayName).OrderBy(n => n));
-            Assert.Empty(this.shown);
+            Assert.Empty(this.host.Shown);
 
             // A database the device cannot read empties the links; the grid is told to show the box anew.
             List<string> changed = new List<string>();
@@ -430,20 +413,13 @@ namespace DiagDeviceExtension.Tests
 
         private void RunLinkPage(Action<LogicalLinkSelectionControl, DataGridTreeView, WizardDialog> onPage)
         {
-            WizardDialog.ShowWizardHook = d =>
+            this.host.RunWizard(d =>
             {
                 Assert.True(d.Next());
                 Assert.True(d.Next());
                 LogicalLinkSelectionControl page = (LogicalLinkSelectionControl)d.CurrentPane;
                 onPage(page, (DataGridTreeView)page.Controls.Find("logicalLinksDataGridTreeView", true)[0], d);
-            };
-            object[] panes = this.host.Platform.ProvideWizardPages(WizardPurpose.PlatformSetup, 0);
-            WizardDialog dialog = new WizardDialog();
-            foreach (object pane in panes)
-            {
-                dialog.AddWizardPane(pane);
-            }
-            dialog.ShowWizard();
+            });
         }
 
         private static ToolStripMenuItem Menu(LogicalLinkSelectionControl page, string text)

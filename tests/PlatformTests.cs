@@ -9,8 +9,6 @@ using Xunit;
 using torneTec.Common.CmnDSBasicDialogsWrapper;
 using torneTec.Common.InterfaceDefinitions.DeviceInterfacesLib;
 using torneTec.Common.InterfaceDefinitions.Diagnostics;
-using torneTec.Common.MessageHandler;
-using torneTec.Common.MessageHandler.DotNetAdapter;
 using torneTec.Common.Types.DataGridTreeView;
 using torneTec.Common.Types.Wizard;
 using torneTec.Common.Wizard;
@@ -25,43 +23,9 @@ using torneTec.Visualization.PropertyGrid;
 
 namespace DiagDeviceExtension.Tests
 {
-    public class PlatformTests : IDisposable
+    public class PlatformTests
     {
         private const int InvalidObject = unchecked((int)0x80010108);
-
-        private readonly List<string> shown = new List<string>();
-
-        public PlatformTests()
-        {
-            MessageHandlerBase.DisplayHook = (caption, texts, severity, format) =>
-            {
-                this.shown.Add(string.Join(" / ", texts));
-                return DialogResultCode.OK;
-            };
-        }
-
-        public void Dispose()
-        {
-            MessageHandlerBase.DisplayHook = null;
-            WizardDialog.ShowWizardHook = null;
-            DSCFileDialogWrapper.SelectFilesHook = null;
-        }
-
-        /// <summary>
-        /// Runs the setup wizard as the example host does, driven by the given steps.
-        /// </summary>
-        private static void RunWizard(DiagPlatform platform, Action<WizardDialog> steps)
-        {
-            object[] panes = platform.ProvideWizardPages(WizardPurpose.PlatformSetup, 0);
-            Assert.NotNull(panes);
-            WizardDialog dialog = new WizardDialog();
-            foreach (object pane in panes)
-            {
-                dialog.AddWizardPane(pane);
-            }
-            WizardDialog.ShowWizardHook = steps;
-            dialog.ShowWizard();
-        }
 
         /// <summary>
         /// Roadster with its engine link committed on the device, Van also in the database.
@@ -135,7 +99,7 @@ namespace DiagDeviceExtension.Tests
             using (TestHost host = new TestHost())
             {
                 Configure(host);
-                RunWizard(host.Platform, d =>
+                host.RunWizard(d =>
                 {
                     ChooseVanAndGearbox(d);
                     for (int page = 3; page > finishPage; page--)
@@ -145,7 +109,7 @@ namespace DiagDeviceExtension.Tests
                     Assert.True(d.Finish());
                 });
 
-                Assert.Empty(this.shown);
+                Assert.Empty(host.Shown);
                 Assert.Equal(new[] { "Van_Gearbox" }, host.Device.LogicalLinks.Cast<IDSLogicalLink>().Select(l => l.ShortName).ToArray());
                 Assert.Equal("Van", CommittedVehicle(host.Device));
             }
@@ -157,14 +121,14 @@ namespace DiagDeviceExtension.Tests
             using (TestHost host = new TestHost())
             {
                 string odx = host.WriteOdx("van.odx", "Van");
-                RunWizard(host.Platform, d =>
+                host.RunWizard(d =>
                 {
                     DSCFileDialogWrapper.SelectFilesHook = () => new[] { odx };
                     MenuItem(d.CurrentPage, "stripMenuAddFiles").PerformClick();
                     Assert.True(d.Finish());
                 });
 
-                Assert.Empty(this.shown);
+                Assert.Empty(host.Shown);
                 Assert.Equal("Van", CommittedVehicle(host.Device));
                 string name;
                 int files;
@@ -181,7 +145,7 @@ namespace DiagDeviceExtension.Tests
             using (TestHost host = new TestHost())
             {
                 Configure(host);
-                RunWizard(host.Platform, d =>
+                host.RunWizard(d =>
                 {
                     ChooseVanAndGearbox(d);
                     Assert.True(d.Cancel());
@@ -193,37 +157,40 @@ namespace DiagDeviceExtension.Tests
                 Assert.Equal("Roadster_Engine", selected.LogicalLinkSelection.ActiveLogicalLinks.Item(0).ShortName);
                 Assert.Equal("Roadster", CommittedVehicle(host.Device));
                 Assert.True(host.Platform.DeviceConfigurationPossible);
-                Assert.Empty(this.shown);
+                Assert.Empty(host.Shown);
             }
         }
 
         [Fact]
         public void WizardOfPlatformOutsideTheExperimentProjectGlobalOrConnectedWarnsAndHasNoPages()
         {
-            Func<ExperimentPlatformAccessScope?, bool, object[]> pages = (scope, connect) =>
+            using (TestHost host = new TestHost())
             {
-                using (DiagPlatform platform = CreatePlatform(new DiagDeviceStub("Bench"), scope))
+                Func<ExperimentPlatformAccessScope?, bool, object[]> pages = (scope, connect) =>
                 {
-                    if (connect)
+                    using (DiagPlatform platform = CreatePlatform(new DiagDeviceStub("Bench"), scope))
                     {
-                        platform.Connect();
+                        if (connect)
+                        {
+                            platform.Connect();
+                        }
+                        return platform.ProvideWizardPages(WizardPurpose.PlatformSetup, 0);
                     }
-                    return platform.ProvideWizardPages(WizardPurpose.PlatformSetup, 0);
-                }
-            };
+                };
 
-            Assert.Null(pages(null, false));
-            Assert.Null(pages(ExperimentPlatformAccessScope.ProjectStage, false));
-            Assert.Null(pages(ExperimentPlatformAccessScope.ExperimentalStage, true));
-            Assert.Equal(
-                new[]
-                {
-                    DiagDeviceExtensionResources.ERROR_STRING_CONFIUGRE_DEVICE_NOT_FROM_PROJEXP_WIZARD,
-                    DiagDeviceExtensionResources.ERROR_MESSAGE_CONFIGURE_PROJECT_GLOBAL_DIAG_DEVICE,
-                    "The diagnostics device Bench is connected.",
-                },
-                this.shown);
-            Assert.Equal(5, pages(ExperimentPlatformAccessScope.ExperimentalStage, false).Length);
+                Assert.Null(pages(null, false));
+                Assert.Null(pages(ExperimentPlatformAccessScope.ProjectStage, false));
+                Assert.Null(pages(ExperimentPlatformAccessScope.ExperimentalStage, true));
+                Assert.Equal(
+                    new[]
+                    {
+                        DiagDeviceExtensionResources.ERROR_STRING_CONFIUGRE_DEVICE_NOT_FROM_PROJEXP_WIZARD,
+                        DiagDeviceExtensionResources.ERROR_MESSAGE_CONFIGURE_PROJECT_GLOBAL_DIAG_DEVICE,
+                        "The diagnostics device Bench is connected.",
+                    },
+                    host.Shown);
+                Assert.Equal(5, pages(ExperimentPlatformAccessScope.ExperimentalStage, false).Length);
+            }
         }
 
         /// <summary>
@@ -250,8 +217,8 @@ namespace DiagDeviceExtension.Tests
                 object db = grid.GetRows(host.Platform)["ActiveDiagnosticsDatabase4GUI"].GetValue(host.Platform);
                 grid.GetRows(db)["UpdateDatabase4GUI"].SetValue(db, true);
 
-                Assert.Single(this.shown);
-                Assert.StartsWith("Error while loading the ODX database: " + bad + ": ", this.shown[0]);
+                Assert.Single(host.Shown);
+                Assert.StartsWith("Error while loading the ODX database: " + bad + ": ", host.Shown[0]);
                 Assert.Equal(0, host.Database.VehicleSelection.Vehicles.Count);
             }
         }
@@ -270,7 +237,7 @@ namespace DiagDeviceExtension.Tests
                 // GUI, no message stack: the function that failed.
                 busyDb.DatabaseFiles.Add(good);
                 busy.ActiveDiagnosticsDatabase4GUI.UpdateDatabase4GUI = true;
-                Assert.Equal(new[] { "Function SetDatabaseInfo failed." }, this.shown);
+                Assert.Equal(new[] { "Function SetDatabaseInfo failed." }, host.Shown);
 
                 // Script, no message stack: the device's error itself.
                 COMException plain = Assert.Throws<COMException>(() => busyDb.Update());
@@ -280,7 +247,7 @@ namespace DiagDeviceExtension.Tests
                 host.Database.DatabaseFiles.Add(bad);
                 COMException stacked = Assert.Throws<COMException>(() => host.Database.Update());
                 Assert.StartsWith("Error while loading the ODX database: " + bad, stacked.Message);
-                Assert.Single(this.shown);
+                Assert.Single(host.Shown);
             }
         }
 
@@ -398,7 +365,7 @@ namespace DiagDeviceExtension.Tests
             using (TestHost host = new TestHost())
             {
                 Configure(host);
-                RunWizard(host.Platform, d =>
+                host.RunWizard(d =>
                 {
                     MenuItem(d.CurrentPage, "stripMenuSortByTypeDescending").PerformClick();
                     MenuItem(d.CurrentPage, "stripMenuShowRemoved").PerformClick();
@@ -472,7 +439,7 @@ namespace DiagDeviceExtension.Tests
             using (TestHost host = new TestHost())
             {
                 Configure(host);
-                RunWizard(host.Platform, d =>
+                host.RunWizard(d =>
                 {
                     d.Show();
                     List<string> captions = new List<string> { d.Text };
@@ -509,7 +476,7 @@ namespace DiagDeviceExtension.Tests
 
                 host.Script.Connect();
                 host.Platform.ActiveDiagnosticsDatabase4GUI.UpdateDatabase4GUI = true;
-                Assert.Equal(new[] { "An exception occurred in function ActiveDiagnosticsDatabase.Update: " + DiagDeviceExtensionResources.EXCEPTION_DEVICE_NOT_DISCONNECTED }, this.shown);
+                Assert.Equal(new[] { "An exception occurred in function ActiveDiagnosticsDatabase.Update: " + DiagDeviceExtensionResources.EXCEPTION_DEVICE_NOT_DISCONNECTED }, host.Shown);
             }
         }
     }

@@ -7,8 +7,6 @@ using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using Xunit;
 using torneTec.Common.MessageHandler.DotNetAdapter;
-using torneTec.Common.Types.Wizard;
-using torneTec.Common.Wizard;
 using torneTec.PlatformManagement.Automation;
 using torneTec.Visualization.PropertyGrid;
 
@@ -41,14 +39,8 @@ namespace DiagDeviceExtension.Tests
             IPmECUDiagnosticsLogicalLinkSelection links = host.LoadDatabase("Roadster").VehicleSelection.Vehicles.Item("Roadster").Select().LogicalLinkSelection;
             links.LogicalLinks.Item("Roadster_Engine").Select();
             links.Update();
-            object[] panes = host.Platform.ProvideWizardPages(WizardPurpose.PlatformSetup, 0);
-            WizardDialog dialog = new WizardDialog();
-            foreach (object pane in panes)
-            {
-                dialog.AddWizardPane(pane);
-            }
             MessageHandlerBase.DisplayHook = (caption, texts, severity, format) => { throw new InvalidOperationException(string.Join(" ", texts)); };
-            WizardDialog.ShowWizardHook = d =>
+            host.RunWizard(d =>
             {
                 Assert.True(d.Next() && d.Next() && d.Next());
                 PropertyDescriptorCollection rows = ((HostPropertyGrid)d.CurrentPage).GetRows(d.CurrentPane);
@@ -62,16 +54,7 @@ namespace DiagDeviceExtension.Tests
                     rows[name].SetValue(d.CurrentPane, true);
                 }
                 Assert.True(finish ? d.Finish() : d.Cancel());
-            };
-            try
-            {
-                dialog.ShowWizard();
-            }
-            finally
-            {
-                WizardDialog.ShowWizardHook = null;
-                MessageHandlerBase.DisplayHook = null;
-            }
+            });
         }
 
         [Fact]

@@ -1,15 +1,26 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using Xunit;
+using torneTec.Common.CmnDSBasicDialogsWrapper;
+using torneTec.Common.MessageHandler;
+using torneTec.Common.MessageHandler.DotNetAdapter;
+using torneTec.Common.Types.Wizard;
+using torneTec.Common.Wizard;
 using torneTec.DiagDevice.Stub;
 using torneTec.DiagDeviceExample;
 using torneTec.PlatformObjects;
+using torneTec.PlatformObjects.CAN;
+using torneTec.PlatformObjects.KLine;
 using torneTec.PlatformManagement.Automation;
 
 namespace DiagDeviceExtension.Tests
 {
     /// <summary>
     /// Builds the platform as the example host does, on the device stand-in, with a settings
-    /// file and .odx files in a folder of its own.
+    /// file and .odx files in a folder of its own. While it lives, messages are not shown but
+    /// recorded in <see cref="Shown"/> and answered with <see cref="Answer"/>; its disposal
+    /// resets the static test hooks of the stand-ins.
     /// </summary>
     public sealed class TestHost : IDisposable
     {
@@ -18,8 +29,23 @@ namespace DiagDeviceExtension.Tests
         public readonly HostSettingsService Settings;
         public readonly DiagPlatform Platform;
 
+        /// <summary>
+        /// The messages shown, one entry a message: its texts joined by " / ".
+        /// </summary>
+        public readonly List<string> Shown = new List<string>();
+
+        /// <summary>
+        /// The answer to every message shown.
+        /// </summary>
+        public DialogResultCode Answer = DialogResultCode.OK;
+
         public TestHost()
         {
+            MessageHandlerBase.DisplayHook = (caption, texts, severity, format) =>
+            {
+                this.Shown.Add(string.Join(" / ", texts));
+                return this.Answer;
+            };
             Directory.CreateDirectory(this.Folder);
             this.Settings = new HostSettingsService(Path.Combine(this.Folder, "settings.xml"));
             this.Platform = Program.CreatePlatform(this.Device, this.Settings);
@@ -82,9 +108,32 @@ namespace DiagDeviceExtension.Tests
             return db;
         }
 
+        /// <summary>
+        /// Runs the setup wizard as the example host does, driven by the given steps.
+        /// </summary>
+        public void RunWizard(Action<WizardDialog> steps)
+        {
+            object[] panes = this.Platform.ProvideWizardPages(WizardPurpose.PlatformSetup, 0);
+            Assert.NotNull(panes);
+            using (WizardDialog dialog = new WizardDialog())
+            {
+                foreach (object pane in panes)
+                {
+                    dialog.AddWizardPane(pane);
+                }
+                WizardDialog.ShowWizardHook = steps;
+                dialog.ShowWizard();
+            }
+        }
+
         public void Dispose()
         {
             this.Platform.Dispose();
+            MessageHandlerBase.DisplayHook = null;
+            WizardDialog.ShowWizardHook = null;
+            DSCFileDialogWrapper.SelectFilesHook = null;
+            DSCANInterfaceSelectionDialog.ChooseChannel = null;
+            KLineInterfaceSelectionDialog.ChooseChannel = null;
             try
             {
                 Directory.Delete(this.Folder, true);

@@ -7,10 +7,8 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Xunit;
 using torneTec.Common.MessageHandler;
-using torneTec.Common.MessageHandler.DotNetAdapter;
 using torneTec.Common.Types.DataGridTreeView;
 using torneTec.Common.Types.Wizard;
-using torneTec.Common.Wizard;
 using torneTec.PlatformManagement.Automation;
 using torneTec.Visualization.PropertyGrid;
 
@@ -29,9 +27,7 @@ namespace DiagDeviceExtension.Tests
                 string[] listed = null;
                 string[] marked = null;
                 List<DataGridTreeViewNode> shownLinks = new List<DataGridTreeViewNode>();
-                List<string> shown = new List<string>();
-                MessageHandlerBase.DisplayHook = (caption, texts, severity, format) => { shown.AddRange(texts); return DialogResultCode.OK; };
-                WizardDialog.ShowWizardHook = d =>
+                host.RunWizard(d =>
                 {
                     d.Next();
                     DataGridViewRowCollection rows = Find<DataGridView>(d.CurrentPage).Rows;
@@ -45,18 +41,9 @@ namespace DiagDeviceExtension.Tests
                         shownLinks.First(n => "Van_Engine".Equals(n.Tag)).Checked = true;
                     }
                     Assert.True(d.Finish());
-                };
-                try
-                {
-                    RunWizard(host);
-                }
-                finally
-                {
-                    WizardDialog.ShowWizardHook = null;
-                    MessageHandlerBase.DisplayHook = null;
-                }
+                });
 
-                Assert.Empty(shown);
+                Assert.Empty(host.Shown);
                 Assert.Equal(new[] { "Roadster", "Van" }, listed);
                 Assert.Equal(new[] { "Roadster" }, marked);
                 Assert.Equal("Van", DeviceSelectedVehicle(host));
@@ -84,15 +71,8 @@ namespace DiagDeviceExtension.Tests
                     Find<DataGridView>(d.CurrentPage).Rows[1].Cells[0].Value = true;
                     Assert.True(d.Finish());
                 };
-                try
-                {
-                    UITypeEditor editor = (UITypeEditor)rows["VehicleSelectionPropertyPage"].GetEditor(typeof(UITypeEditor));
-                    editor.EditValue(null, null, selection);
-                }
-                finally
-                {
-                    WizardDialog.ShowWizardHook = null;
-                }
+                UITypeEditor editor = (UITypeEditor)rows["VehicleSelectionPropertyPage"].GetEditor(typeof(UITypeEditor));
+                editor.EditValue(null, null, selection);
 
                 Assert.False(finishWithoutChoice);
                 Assert.Equal("Van", DeviceSelectedVehicle(host));
@@ -117,25 +97,16 @@ namespace DiagDeviceExtension.Tests
                 object roadster = grid.GetRows(vehicles)[0].GetValue(vehicles);
                 object van = grid.GetRows(vehicles)[1].GetValue(vehicles);
                 PropertyDescriptor tick = grid.GetRows(roadster)["IsSelected4GUI"];
-                List<string> questions = new List<string>();
-                DialogResultCode answer = DialogResultCode.Cancel;
-                MessageHandlerBase.DisplayHook = (caption, texts, severity, format) => { questions.AddRange(texts); return answer; };
-                try
-                {
-                    Assert.True(grid.GetRows(van)["IsSelected4GUI"].IsReadOnly);
-                    Assert.False(tick.IsReadOnly);
-                    tick.SetValue(roadster, true);
-                    Assert.Equal("Van", DeviceSelectedVehicle(host));
-                    answer = DialogResultCode.OK;
-                    tick.SetValue(roadster, true);
-                }
-                finally
-                {
-                    MessageHandlerBase.DisplayHook = null;
-                }
+                host.Answer = DialogResultCode.Cancel;
+                Assert.True(grid.GetRows(van)["IsSelected4GUI"].IsReadOnly);
+                Assert.False(tick.IsReadOnly);
+                tick.SetValue(roadster, true);
+                Assert.Equal("Van", DeviceSelectedVehicle(host));
+                host.Answer = DialogResultCode.OK;
+                tick.SetValue(roadster, true);
 
-                Assert.Equal(2, questions.Count);
-                Assert.Contains("variable description", questions[0]);
+                Assert.Equal(2, host.Shown.Count);
+                Assert.Contains("variable description", host.Shown[0]);
                 Assert.Equal("Roadster", DeviceSelectedVehicle(host));
                 Assert.Equal(true, tick.GetValue(roadster));
                 Assert.Equal("Roadster long", rows["SelectedVehicleLongName4GUI"].GetValue(selection));
@@ -187,53 +158,32 @@ namespace DiagDeviceExtension.Tests
                 van.Select();
                 // Another client empties the device's database behind the plug-in.
                 Action emptyDeviceDatabase = () => host.Device.SetOdxDatabaseInfo(host.Device.Name, string.Empty, 1, 0, IntPtr.Zero);
-                List<string> shown = new List<string>();
                 bool switched = true;
-                MessageHandlerBase.DisplayHook = (caption, texts, severity, format) => { shown.AddRange(texts); return DialogResultCode.OK; };
-                WizardDialog.ShowWizardHook = d =>
+                host.RunWizard(d =>
                 {
                     d.Next();
                     emptyDeviceDatabase();
                     Find<DataGridView>(d.CurrentPage).Rows[0].Cells[0].Value = true;
                     switched = d.Next();
-                };
-                try
-                {
-                    RunWizard(host);
-                    Assert.False(switched);
-                    Assert.Equal("Van", DeviceSelectedVehicle(host));
+                });
+                Assert.False(switched);
+                Assert.Equal("Van", DeviceSelectedVehicle(host));
 
-                    // The already selected vehicle is not selected on the device again.
-                    emptyDeviceDatabase();
-                    Assert.Equal("Van", van.Select().ShortName);
-                    COMException error = Assert.Throws<COMException>(() => selection.Vehicles.Item("Roadster").Select());
-                    Assert.Contains("The vehicle Roadster is not in the ODX database.", error.Message);
-                    Assert.Null(selection.SelectedVehicle);
+                // The already selected vehicle is not selected on the device again.
+                emptyDeviceDatabase();
+                Assert.Equal("Van", van.Select().ShortName);
+                COMException error = Assert.Throws<COMException>(() => selection.Vehicles.Item("Roadster").Select());
+                Assert.Contains("The vehicle Roadster is not in the ODX database.", error.Message);
+                Assert.Null(selection.SelectedVehicle);
 
-                    HostPropertyGrid grid = new HostPropertyGrid();
-                    object gridSelection = grid.GetRows(host.Platform)["VehicleSelection4GUI"].GetValue(host.Platform);
-                    object vehicles = grid.GetRows(gridSelection)["Vehicles"].GetValue(gridSelection);
-                    object roadster = grid.GetRows(vehicles)[0].GetValue(vehicles);
-                    grid.GetRows(roadster)["IsSelected4GUI"].SetValue(roadster, true);
-                }
-                finally
-                {
-                    MessageHandlerBase.DisplayHook = null;
-                    WizardDialog.ShowWizardHook = null;
-                }
-                Assert.Equal(2, shown.Count(t => t.Contains("The vehicle Roadster is not in the ODX database.")));
+                HostPropertyGrid grid = new HostPropertyGrid();
+                object gridSelection = grid.GetRows(host.Platform)["VehicleSelection4GUI"].GetValue(host.Platform);
+                object vehicles = grid.GetRows(gridSelection)["Vehicles"].GetValue(gridSelection);
+                object roadster = grid.GetRows(vehicles)[0].GetValue(vehicles);
+                grid.GetRows(roadster)["IsSelected4GUI"].SetValue(roadster, true);
+
+                Assert.Equal(2, host.Shown.Count(t => t.Contains("The vehicle Roadster is not in the ODX database.")));
             }
-        }
-
-        private static void RunWizard(TestHost host)
-        {
-            object[] panes = host.Platform.ProvideWizardPages(WizardPurpose.PlatformSetup, 0);
-            WizardDialog dialog = new WizardDialog();
-            foreach (object pane in panes)
-            {
-                dialog.AddWizardPane(pane);
-            }
-            dialog.ShowWizard();
         }
 
         private static string DeviceSelectedVehicle(TestHost host)
