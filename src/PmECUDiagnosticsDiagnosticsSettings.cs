@@ -299,8 +299,7 @@ namespace torneTec.PlatformObjects
                 }
             }
 
-            // Same marshalling and configuration gate as CyclicConnectionStateCheck. The other two
-            // switches have no automation setter in this class.
+            // Same marshalling and configuration gate as CyclicConnectionStateCheck.
             set
             {
                 if (m_STAInvoker.InvokeRequired)
@@ -318,6 +317,82 @@ namespace torneTec.PlatformObjects
                         if (((configState = more as object[]) != null) && (configState.Length == 2) && (configState[0] is bool) && ((bool)(configState[0]) == false) && ((message = (configState[1] as string)) != null))
                             throw new InvalidOperationException(message);
                         DiagComParameterLimitsCheck = value;
+                    }
+                }
+            }
+        }
+
+        bool IPmECUDiagnosticsDiagnosticsSettings.ExecuteTesterPresentDuringConnectionCheck
+        {
+            get
+            {
+                if (m_STAInvoker.InvokeRequired)
+                {
+                    STAInvoker.STACallWrapper<bool> call = new STAInvoker.STACallWrapper<bool>(() => ((IPmECUDiagnosticsDiagnosticsSettings)this).ExecuteTesterPresentDuringConnectionCheck);
+                    return m_STAInvoker.Call(call);
+                }
+                else
+                {
+                    using (new AutomationFlag(true))
+                        return ExecuteTesterPresentDuringConnectionCheck;
+                }
+            }
+
+            set
+            {
+                if (m_STAInvoker.InvokeRequired)
+                {
+                    STAInvoker.STACallWrapperVoid<bool> call = new STAInvoker.STACallWrapperVoid<bool>(v => ((IPmECUDiagnosticsDiagnosticsSettings)this).ExecuteTesterPresentDuringConnectionCheck = v);
+                    m_STAInvoker.Call(call, value);
+                }
+                else
+                {
+                    using (new AutomationFlag(true))
+                    {
+                        object more = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed");
+                        object[] configState;
+                        string message;
+                        if (((configState = more as object[]) != null) && (configState.Length == 2) && (configState[0] is bool) && ((bool)(configState[0]) == false) && ((message = (configState[1] as string)) != null))
+                            throw new InvalidOperationException(message);
+                        ExecuteTesterPresentDuringConnectionCheck = value;
+                    }
+                }
+            }
+        }
+
+        bool IPmECUDiagnosticsDiagnosticsSettings.ExecuteStartCommDuringConnectionCheck
+        {
+            get
+            {
+                if (m_STAInvoker.InvokeRequired)
+                {
+                    STAInvoker.STACallWrapper<bool> call = new STAInvoker.STACallWrapper<bool>(() => ((IPmECUDiagnosticsDiagnosticsSettings)this).ExecuteStartCommDuringConnectionCheck);
+                    return m_STAInvoker.Call(call);
+                }
+                else
+                {
+                    using (new AutomationFlag(true))
+                        return ExecuteStartCommDuringConnectionCheck;
+                }
+            }
+
+            set
+            {
+                if (m_STAInvoker.InvokeRequired)
+                {
+                    STAInvoker.STACallWrapperVoid<bool> call = new STAInvoker.STACallWrapperVoid<bool>(v => ((IPmECUDiagnosticsDiagnosticsSettings)this).ExecuteStartCommDuringConnectionCheck = v);
+                    m_STAInvoker.Call(call, value);
+                }
+                else
+                {
+                    using (new AutomationFlag(true))
+                    {
+                        object more = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed");
+                        object[] configState;
+                        string message;
+                        if (((configState = more as object[]) != null) && (configState.Length == 2) && (configState[0] is bool) && ((bool)(configState[0]) == false) && ((message = (configState[1] as string)) != null))
+                            throw new InvalidOperationException(message);
+                        ExecuteStartCommDuringConnectionCheck = value;
                     }
                 }
             }

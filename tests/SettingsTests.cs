@@ -193,6 +193,8 @@ namespace DiagDeviceExtension.Tests
                     {
                         () => switches.CyclicConnectionStateCheck = true,
                         () => switches.DiagComParameterLimitsCheck = true,
+                        () => switches.ExecuteTesterPresentDuringConnectionCheck = true,
+                        () => switches.ExecuteStartCommDuringConnectionCheck = true,
                         () => settings.AutomaticReconnectBehavior = AutomaticReconnectBehavior.dsAutomaticReconnectOnlineOnly,
                         () => settings.StartOnlineCalibrationBehavior = OnlineCalibrationBehavior.Upload,
                         () => settings.ResumeOnlineCalibrationBehavior = OnlineCalibrationBehavior.Upload,
@@ -207,7 +209,8 @@ namespace DiagDeviceExtension.Tests
                 {
                     AppDomain.CurrentDomain.SetData(Veto, null);
                 }
-                Assert.False(switches.CyclicConnectionStateCheck || switches.DiagComParameterLimitsCheck || settings.DisplayStatusInformation);
+                Assert.False(switches.CyclicConnectionStateCheck || switches.DiagComParameterLimitsCheck || switches.ExecuteTesterPresentDuringConnectionCheck ||
+                    switches.ExecuteStartCommDuringConnectionCheck || settings.DisplayStatusInformation);
                 Assert.Equal(OnlineCalibrationBehavior.Ask, settings.StartOnlineCalibrationBehavior);
             }
         }
