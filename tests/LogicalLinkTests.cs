@@ -19,6 +19,7 @@ using torneTec.PlatformObjects;
 using torneTec.PlatformObjects.CAN;
 using torneTec.PlatformObjects.Controls;
 using torneTec.PlatformObjects.KLine;
+using torneTec.PlatformObjects.PropertyPages;
 using torneTec.Visualization.PropertyGrid;
 using static torneTec.PlatformManagement.Automation.ECUDiagnosticsPhysicalConnection;
 using static torneTec.PlatformManagement.Automation.ECUDiagnosticsProtocol;
@@ -183,6 +184,24 @@ namespace DiagDeviceExtension.Tests
             Assert.Equal(new[] { "Van_Body", "Van_Gearbox" }, this.DeviceSelected());
             Assert.Equal(2, selection.ActiveLogicalLinks.Count);
             Assert.Single(this.host.Shown);
+        }
+
+        [Fact]
+        public void ComboCellsOnTheWizardPageSetProtocolAndConnectionOfTheLink()
+        {
+            this.Select("Van");
+            this.RunLinkPage((page, tree, wizard) =>
+            {
+                Node(tree, "Van_Engine").Checked = true;
+                Choose(tree, Node(tree, "Van_Engine").Cells[1], ecudPT_KWP2000onCRCCAN);
+                Assert.Equal(ecudCRC_CAN, Node(tree, "Van_Engine").Cells[2].Value);
+                Choose(tree, Node(tree, "Van_Engine").Cells[2], ecudCAN);
+                Assert.True(wizard.Finish());
+            });
+
+            tagDSTStructLogicalLinks device = this.Device().Links["Van_Engine"];
+            Assert.Equal((uint)ecudPT_KWP2000onCRCCAN, device.ulProtocolType);
+            Assert.Equal((uint)ecudCAN, device.ulPhysicalVehicleLinkType);
         }
 
         [Fact]
@@ -430,6 +449,21 @@ namespace DiagDeviceExtension.Tests
         private static DataGridTreeViewNode Node(DataGridTreeView tree, string shortName)
         {
             return tree.Rows.Cast<DataGridTreeViewNode>().Single(n => shortName.Equals(n.Tag));
+        }
+
+        /// <summary>
+        /// Edits a combo cell as the user does: opens its editor, picks the value and closes the list.
+        /// The page writes the value on DropDownClosed; the edit is left as Escape does, because Mono's
+        /// combo cell cannot parse its display text back to the value (it ignores ValueMember).
+        /// </summary>
+        private static void Choose(DataGridTreeView tree, DataGridViewCell cell, object value)
+        {
+            tree.CurrentCell = cell;
+            Assert.True(tree.BeginEdit(true));
+            ComboBox combo = (ComboBox)tree.EditingControl;
+            combo.SelectedItem = combo.Items.Cast<DiagnosticsLocalizedEnumWrapper>().Single(w => value.Equals(w.Value));
+            Raise(combo, "OnDropDownClosed", EventArgs.Empty);
+            tree.CancelEdit();
         }
 
         /// <summary>

@@ -66,6 +66,9 @@ namespace torneTec.Common.Types.DataGridTreeView
         {
             this.AllowUserToAddRows = false;
             this.AllowUserToDeleteRows = false;
+            // Own binding context: Mono's grid rebinds (and moves the current cell to the first cell) when
+            // a combo cell first makes the form create its context, inside BeginEdit.
+            this.BindingContext = new BindingContext();
             this.Nodes = new DataGridTreeViewNodeCollection(this, null);
         }
 
