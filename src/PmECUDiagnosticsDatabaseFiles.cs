@@ -101,6 +101,13 @@ namespace torneTec.PlatformObjects
                 {
                     // File added after a remove, simply the state flags are changed
                     newDatabaseFile = this.allFilesDictionary[System.IO.Path.GetFileName(fullPath).ToLowerInvariant()];
+                    // Only a removed file comes back into the list; reloading an active one is no
+                    // further file.
+                    if (newDatabaseFile.ModificationType == ModifyOdxFileFlag.Invalid)
+                    {
+                        AvoidMixOfODXAndPDX(Path.GetExtension(fullPath));
+                    }
+                    DetermineDatabaseTypeFromFileExtension(Path.GetExtension(fullPath));
                     newDatabaseFile.Valid = true;
                     // SourcePath, Location and Date
                     newDatabaseFile.UpdateValues(fullPath, File.GetLastWriteTime(fullPath));
@@ -135,8 +142,8 @@ namespace torneTec.PlatformObjects
                     newDatabaseFile.ModificationType = ModifyOdxFileFlag.Add;
 
                     // This runs before the list and the dictionary change, so a rejected file
-                    // leaves the collection untouched. The re-add branch above skips this check.
-                    AvoidMixOfODXAndPDX(newDatabaseFile);
+                    // leaves the collection untouched.
+                    AvoidMixOfODXAndPDX(newDatabaseFile.Extension);
                     // Only has an effect while the type is undefined; the first matching file sets
                     // it.
                     DetermineDatabaseTypeFromFileExtension(newDatabaseFile.Extension);
@@ -188,12 +195,12 @@ namespace torneTec.PlatformObjects
         /// no further .odx or .pdx file is accepted; once it is odx, no .pdx file is accepted.
         /// Other extensions always pass, and nothing is checked while the active list is empty.
         /// </summary>
-        private void AvoidMixOfODXAndPDX(PmECUDiagnosticsDatabaseFile fileToCheck)
+        private void AvoidMixOfODXAndPDX(string fileExtension)
         {
             if (this.activeFileList.Count > 0)
             {
                 // if a file type is already set check for the right extension
-                string compareText = fileToCheck.Extension.ToLowerInvariant();
+                string compareText = fileExtension.ToLowerInvariant();
                 bool addingODXFile = compareText.StartsWith(".odx");
                 bool addingPDXFile = compareText.StartsWith(".pdx");
 
@@ -590,9 +597,11 @@ namespace torneTec.PlatformObjects
 
         public PmECUDiagnosticsDatabaseFile Item4GUI(string name)
         {
-            // Looks a name up in every known file, removed ones included, and throws
-            // KeyNotFoundException for an unknown name.
-            return this.allFilesDictionary[name.ToLowerInvariant()];
+            // Looks a name up in every known file, removed ones included, and answers null for an
+            // unknown name.
+            PmECUDiagnosticsDatabaseFile file;
+            this.allFilesDictionary.TryGetValue(name.ToLowerInvariant(), out file);
+            return file;
         }
 
         public void Remove4GUI(PmECUDiagnosticsDatabaseFile file)

@@ -60,6 +60,24 @@ namespace DiagDeviceExtension.Tests
         }
 
         [Fact]
+        public void CancelAfterAnImportOnTheShownPageKeepsTheDeviceFiles()
+        {
+            using (TestHost host = new TestHost())
+            {
+                host.LoadDatabase("Roadster");
+                string a = host.WriteOdx("a.odx", "Van");
+                RunWizard(host, (d, page) =>
+                {
+                    d.Show();
+                    Import(page, a);
+                    Assert.True(d.Cancel());
+                });
+
+                Assert.Equal(": db.odx", DeviceDatabase(host));
+            }
+        }
+
+        [Fact]
         public void WizardPageOneSortsByActionNameAndType()
         {
             using (TestHost host = new TestHost())
@@ -249,6 +267,22 @@ namespace DiagDeviceExtension.Tests
                 files.Add(pdx);
                 Assert.Throws<ArgumentOutOfRangeException>(() => files.Add(pdx2));
                 Assert.Throws<ArgumentOutOfRangeException>(() => files.Add(host.WriteOdx("b.odx", "Bus")));
+                Assert.Equal(new[] { "p.pdx" }, Names(files));
+            }
+        }
+
+        [Fact]
+        public void RemovedOdxFileIsRefusedWhenAddedAgainToAPdxDatabase()
+        {
+            using (TestHost host = new TestHost())
+            {
+                IPmECUDiagnosticsDatabaseFiles files = host.Database.DatabaseFiles;
+                string odx = host.WriteOdx("a.odx", "Roadster");
+                files.Add(odx);
+                files.RemoveAll();
+                files.Add(host.WriteOdx("p.pdx", "Van"));
+
+                Assert.Throws<ArgumentOutOfRangeException>(() => files.Add(odx));
                 Assert.Equal(new[] { "p.pdx" }, Names(files));
             }
         }
