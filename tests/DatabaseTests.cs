@@ -55,7 +55,22 @@ namespace DiagDeviceExtension.Tests
                     Assert.Equal("Fleet: a.odx b.odx", DeviceDatabase(host));
                     Assert.Equal(2, host.Database.VehicleSelection.Vehicles.Count);
                 });
-                Assert.Empty(host.Shown);
+                Assert.Equal(new[] { "1 of 1 files were reloaded. / File b.odx was reloaded." }, host.Shown);
+            }
+        }
+
+        [Fact]
+        public void WizardPageOneRefusesAPdxNextToAnOdxAndSaysWhy()
+        {
+            using (TestHost host = new TestHost())
+            {
+                string a = host.WriteOdx("a.odx", "Roadster");
+                string p = host.WriteOdx("p.pdx", "Van");
+                RunWizard(host, (d, page) => Import(page, a, p));
+
+                string shown = Assert.Single(host.Shown);
+                Assert.StartsWith("Adding the files produced errors. / File a.odx was added from " + a + ". / File p.pdx could not be added: ", shown);
+                Assert.Contains(DiagDeviceExtensionResources.EXCEPTION_PDX_ADDED_TO_OTHER_FILES, shown);
             }
         }
 

@@ -69,11 +69,6 @@ namespace torneTec.Common.MessageHandler.DotNetAdapter
             Message shown = message as Message;
             Severity severity = shown != null ? shown.Severity : Severity.Info;
             DialogFormat format = shown != null ? shown.DialogFormat : DialogFormat.Ok;
-            if (format == DialogFormat.NoDialog)
-            {
-                return DialogResultCode.None;
-            }
-
             string title = string.IsNullOrEmpty(caption) ? this.moduleName : caption;
             Func<string, IList<string>, Severity, DialogFormat, DialogResultCode> hook = DisplayHook;
             if (hook != null)

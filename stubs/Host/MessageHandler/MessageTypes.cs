@@ -15,8 +15,8 @@ namespace torneTec.Common.MessageHandler
     }
 
     /// <summary>
-    /// How a message is displayed: OkCancel and YesNo ask the user, NoDialog shows nothing, the
-    /// other formats show the message with an OK button.
+    /// How a message is displayed: OkCancel and YesNo ask the user, the other formats, NoDialog
+    /// too, show the message with an OK button.
     /// </summary>
     public enum DialogFormat
     {
