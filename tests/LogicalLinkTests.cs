@@ -452,9 +452,8 @@ namespace DiagDeviceExtension.Tests
         }
 
         /// <summary>
-        /// Edits a combo cell as the user does: opens its editor, picks the value and closes the list.
-        /// The page writes the value on DropDownClosed; the edit is left as Escape does, because Mono's
-        /// combo cell cannot parse its display text back to the value (it ignores ValueMember).
+        /// Edits a combo cell as the user does: opens its editor, picks the value (the page commits it
+        /// at once) and closes the list.
         /// </summary>
         private static void Choose(DataGridTreeView tree, DataGridViewCell cell, object value)
         {
@@ -463,7 +462,6 @@ namespace DiagDeviceExtension.Tests
             ComboBox combo = (ComboBox)tree.EditingControl;
             combo.SelectedItem = combo.Items.Cast<DiagnosticsLocalizedEnumWrapper>().Single(w => value.Equals(w.Value));
             Raise(combo, "OnDropDownClosed", EventArgs.Empty);
-            tree.CancelEdit();
         }
 
         /// <summary>

@@ -85,6 +85,23 @@ namespace torneTec.PlatformObjects.Controls
         }
 
         /// <summary>
+        /// A display name is parsed back to its connection; Mono's cell parses with the enum's
+        /// converter and ignores ValueMember.
+        /// </summary>
+        public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle,
+            TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
+        {
+            foreach (ECUDiagnosticsPhysicalConnection connection in Enum.GetValues(typeof(ECUDiagnosticsPhysicalConnection)))
+            {
+                if (ECUDiagnosticEnumExtender.GetDisplayName(connection).Equals(formattedValue))
+                {
+                    return connection;
+                }
+            }
+            return base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+        }
+
+        /// <summary>
         /// The protocol of the row is the value of its protocol cell (undefined if it has none).
         /// </summary>
         private ECUDiagnosticsProtocol GetRowProtocol(int rowIndex)

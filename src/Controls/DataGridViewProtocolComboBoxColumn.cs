@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Windows.Forms;
 using torneTec.PlatformManagement.Automation;
 using torneTec.PlatformObjects.PropertyPages;
@@ -62,6 +63,32 @@ namespace torneTec.PlatformObjects.Controls
               // selection; initialFormattedValue must not be null here.
               comboBox.Text = initialFormattedValue.ToString();
           }
+      }
+
+      // A raw protocol value shows its display name, as the physical connection cell does.
+      protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle,
+          TypeConverter valueTypeConverter, TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)
+      {
+          if (value is ECUDiagnosticsProtocol)
+          {
+              return ECUDiagnosticEnumExtender.GetDisplayName((ECUDiagnosticsProtocol)value);
+          }
+          return base.GetFormattedValue(value, rowIndex, ref cellStyle, valueTypeConverter, formattedValueTypeConverter, context);
+      }
+
+      // A display name is parsed back to its protocol; Mono's cell parses with the enum's converter
+      // and ignores ValueMember.
+      public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle,
+          TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
+      {
+          foreach (ECUDiagnosticsProtocol protocol in Enum.GetValues(typeof(ECUDiagnosticsProtocol)))
+          {
+              if (ECUDiagnosticEnumExtender.GetDisplayName(protocol).Equals(formattedValue))
+              {
+                  return protocol;
+              }
+          }
+          return base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
       }
   }
 }
