@@ -91,14 +91,8 @@ namespace torneTec.PlatformObjects.Controls
         public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle,
             TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
         {
-            foreach (ECUDiagnosticsPhysicalConnection connection in Enum.GetValues(typeof(ECUDiagnosticsPhysicalConnection)))
-            {
-                if (ECUDiagnosticEnumExtender.GetDisplayName(connection).Equals(formattedValue))
-                {
-                    return connection;
-                }
-            }
-            return base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+            return ECUDiagnosticEnumExtender.GetValueOfDisplayName(typeof(ECUDiagnosticsPhysicalConnection), formattedValue)
+                ?? base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
         }
 
         /// <summary>

@@ -81,14 +81,8 @@ namespace torneTec.PlatformObjects.Controls
       public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle,
           TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
       {
-          foreach (ECUDiagnosticsProtocol protocol in Enum.GetValues(typeof(ECUDiagnosticsProtocol)))
-          {
-              if (ECUDiagnosticEnumExtender.GetDisplayName(protocol).Equals(formattedValue))
-              {
-                  return protocol;
-              }
-          }
-          return base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+          return ECUDiagnosticEnumExtender.GetValueOfDisplayName(typeof(ECUDiagnosticsProtocol), formattedValue)
+              ?? base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
       }
   }
 }

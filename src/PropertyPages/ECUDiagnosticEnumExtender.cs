@@ -173,5 +173,20 @@ namespace torneTec.PlatformObjects.PropertyPages
 
             return resultStringValue;
         }
+
+        /// <summary>
+        /// Gives the value of the enum whose display name is the given text, null if none has it.
+        /// </summary>
+        public static object GetValueOfDisplayName(Type enumType, object displayName)
+        {
+            foreach (Enum value in Enum.GetValues(enumType))
+            {
+                if (GetDisplayName(value).Equals(displayName))
+                {
+                    return value;
+                }
+            }
+            return null;
+        }
     }
 }
