@@ -231,16 +231,21 @@ namespace torneTec.PlatformObjects
                 this.FireListChangedEvents = false;
 
                 string[] files = System.IO.Directory.GetFiles(directoryPath);
-                foreach (string file in files)
-                {                    
+                try
+                {
+                    foreach (string file in files)
+                    {
                         // Each file goes through the full Add, including the mix check. If one
-                        // throws, the files already added stay and notifications stay switched
-                        // off, because the re-enable below is not in a finally.
+                        // throws, the files already added stay and notifications are switched
+                        // on again in the finally.
                         this.Add(file);
-                    
+                    }
                 }
-                this.FireListChangedEvents = true;
-                this.fireListChangedEvent();
+                finally
+                {
+                    this.FireListChangedEvents = true;
+                    this.fireListChangedEvent();
+                }
             }
             else
             {

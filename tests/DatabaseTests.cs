@@ -263,6 +263,15 @@ namespace DiagDeviceExtension.Tests
                 db.GetDatabaseInfo();
 
                 Assert.Equal(4, changes);
+
+                string folder = Path.Combine(host.Folder, "more");
+                Directory.CreateDirectory(folder);
+                File.Copy(host.WriteOdx("p.pdx", "Van"), Path.Combine(folder, "p.pdx"));
+                files.Add(host.WriteOdx("c.odx", "Truck"));
+                changes = 0;
+                Assert.Throws<ArgumentOutOfRangeException>(() => files.AddFilesFromDirectory(folder));
+                files.Remove("c.odx");
+                Assert.Equal(2, changes);
             }
         }
 
@@ -295,10 +304,14 @@ namespace DiagDeviceExtension.Tests
                 string odx = host.WriteOdx("a.odx", "Roadster");
                 files.Add(odx);
                 files.RemoveAll();
-                files.Add(host.WriteOdx("p.pdx", "Van"));
+                string pdx = host.WriteOdx("p.pdx", "Van");
+                files.Add(pdx);
 
                 Assert.Throws<ArgumentOutOfRangeException>(() => files.Add(odx));
                 Assert.Equal(new[] { "p.pdx" }, Names(files));
+                files.RemoveAll();
+                files.Add(pdx);
+                Assert.Throws<ArgumentOutOfRangeException>(() => files.Add(odx));
             }
         }
 
@@ -326,18 +339,20 @@ namespace DiagDeviceExtension.Tests
         [InlineData("btnNo", ModifyOdxFileFlag.Nothing, true)]
         [InlineData("btnNoAll", ModifyOdxFileFlag.Nothing, true)]
         [InlineData("btnCancel", ModifyOdxFileFlag.Nothing, false)]
-        public void ImportingAKnownFileAsksToOverwriteIt(string button, ModifyOdxFileFlag flag, bool nextFileAdded)
+        [InlineData("btnYes Close", ModifyOdxFileFlag.AddAndExisting, false)]
+        public void ImportingAKnownFileAsksToOverwriteIt(string buttons, ModifyOdxFileFlag flag, bool nextFileAdded)
         {
             using (TestHost host = new TestHost())
             {
                 host.LoadDatabase("Roadster");
                 string known = Path.Combine(host.Folder, "db.odx");
                 string c = host.WriteOdx("c.odx", "Van");
+                string[] answers = buttons.Split(' ');
                 RunWizard(host, (d, page) =>
                 {
-                    using (Timer timer = Answer(button))
+                    using (Timer timer = Answer(answers))
                     {
-                        Import(page, known, c);
+                        Import(page, answers.Select(a => known).Concat(new[] { c }).ToArray());
                     }
                     Assert.Equal(nextFileAdded ? new object[] { ModifyOdxFileFlag.Add, flag } : new object[] { flag }, Column(page, "ActionColumn"));
                 });
@@ -476,17 +491,27 @@ namespace DiagDeviceExtension.Tests
         }
 
         /// <summary>
-        /// Clicks the button of the file replace dialog once it shows.
+        /// Answers each showing of the file replace dialog with the next button, or closes it
+        /// without one for "Close".
         /// </summary>
-        private static Timer Answer(string button)
+        private static Timer Answer(string[] buttons)
         {
+            int next = 0;
             Timer timer = new Timer { Interval = 50 };
             timer.Tick += delegate
             {
                 Form dialog = Application.OpenForms.OfType<FileReplaceDialog>().FirstOrDefault(f => f.Visible);
-                if (dialog != null)
+                if (dialog != null && next < buttons.Length)
                 {
-                    Find<Button>(dialog, button).PerformClick();
+                    if (buttons[next] == "Close")
+                    {
+                        dialog.Close();
+                    }
+                    else
+                    {
+                        Find<Button>(dialog, buttons[next]).PerformClick();
+                    }
+                    next++;
                 }
             };
             timer.Start();

@@ -82,13 +82,14 @@ namespace torneTec.PlatformObjects.Controls
         {
             // A cell whose value is not a boolean, including null, is sized and painted like an
             // empty text cell.
-            if (!(Value is bool))
+            object value = GetValue(rowIndex);
+            if (!(value is bool))
             {
                 return base.GetPreferredSize(graphics, cellStyle, rowIndex, constraintSize);
             }
             else
             {
-                System.Windows.Forms.VisualStyles.RadioButtonState sides = (bool)Value == true ? System.Windows.Forms.VisualStyles.RadioButtonState.CheckedNormal : System.Windows.Forms.VisualStyles.RadioButtonState.UncheckedNormal;
+                System.Windows.Forms.VisualStyles.RadioButtonState sides = (bool)value == true ? System.Windows.Forms.VisualStyles.RadioButtonState.CheckedNormal : System.Windows.Forms.VisualStyles.RadioButtonState.UncheckedNormal;
                 Size size = System.Windows.Forms.RadioButtonRenderer.GetGlyphSize(graphics, sides);
                 // Preferred size is the glyph plus the padding on each side. For example, a 13x13
                 // glyph with 2-pixel padding on all sides gives 17x17.
@@ -121,11 +122,11 @@ namespace torneTec.PlatformObjects.Controls
             PaintBorder(graphics, clipBounds, cellBounds, cellStyle, advancedBorderStyle);
 
             // Calculate the area in which to draw the radio button.
-            if (!(Value is bool))
+            if (!(value is bool))
             {
                 return;
             }
-            System.Windows.Forms.VisualStyles.RadioButtonState sides = (bool)Value == true ? System.Windows.Forms.VisualStyles.RadioButtonState.CheckedNormal : System.Windows.Forms.VisualStyles.RadioButtonState.UncheckedNormal;
+            System.Windows.Forms.VisualStyles.RadioButtonState sides = (bool)value == true ? System.Windows.Forms.VisualStyles.RadioButtonState.CheckedNormal : System.Windows.Forms.VisualStyles.RadioButtonState.UncheckedNormal;
             Size size = System.Windows.Forms.RadioButtonRenderer.GetGlyphSize(
                 graphics,
                 sides);

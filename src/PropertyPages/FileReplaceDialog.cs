@@ -48,8 +48,8 @@ namespace torneTec.PlatformObjects.PropertyPages
         private System.Windows.Forms.Label lblQuestion;
 
         /// <summary>
-        /// Cancel until a button is clicked; because the instance is reused, a later showing starts
-        /// with the previous answer until a button sets a new one.
+        /// Cancel until a button is clicked; Load sets it back for each showing of the reused
+        /// instance, so closing it without a button answers Cancel.
         /// </summary>
         private eFileReplaceDialogResult m_result = eFileReplaceDialogResult.eFileReplaceCancel;
 
@@ -235,7 +235,7 @@ namespace torneTec.PlatformObjects.PropertyPages
         /// <param name="e"></param>
         private void FileReplaceDialog_Load(object sender, EventArgs e)
         {
-
+            m_result = eFileReplaceDialogResult.eFileReplaceCancel;
         }
 
         /// <summary>
