@@ -318,9 +318,9 @@ namespace torneTec.PlatformObjects
         // but PC-Lint is not able detect this.
         ~DiagPlatform()
         {
-            // The finalizer goes through the public Dispose, and Dispose(bool) then calls
-            // GC.SuppressFinalize.
-            this.Dispose();
+            // The finalizer releases only the unmanaged part; the managed objects may already be
+            // finalized.
+            this.Dispose(false);
         }
 
         #endregion
@@ -704,6 +704,7 @@ namespace torneTec.PlatformObjects
             faultreadServiceConDialog.HelpRequested += new HelpEventHandler(this.OnStartHelp);
             faultreadServiceConDialog.ShowDialog();
             faultreadServiceConDialog.HelpRequested -= new HelpEventHandler(this.OnStartHelp);
+            faultreadServiceConDialog.Dispose();
         }
 
         /// <summary>

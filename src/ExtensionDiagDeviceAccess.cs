@@ -429,8 +429,12 @@ namespace torneTec.PlatformObjects
                     }
                     finally
                     {
-                        // The HGlobal block is freed whether or not SetOdxDatabaseInfo succeeds; a
-                        // COM error is rethrown only after this.
+                        // The HGlobal block and the strings of its structures are freed whether or
+                        // not SetOdxDatabaseInfo succeeds; a COM error is rethrown only after this.
+                        for (int i = 0; i < structArray.Length; i++)
+                        {
+                            Marshal.DestroyStructure(new IntPtr(ptr.ToInt64() + i * structureSize), typeof(tagDSTStructOdxDatabaseFile));
+                        }
                         Marshal.FreeHGlobal(ptr);
                         if (ex != null) { throw ex; }
                     }
@@ -780,8 +784,13 @@ namespace torneTec.PlatformObjects
                 }
                 finally
                 {
-                    // The block is released on both success and failure of
-                    // SetLogicalLinksDataBaseInfo, and the COM error is rethrown afterwards.
+                    // The block and the strings of its structures are released on both success
+                    // and failure of SetLogicalLinksDataBaseInfo, and the COM error is rethrown
+                    // afterwards.
+                    for (int i = 0; i < structArray.Length; i++)
+                    {
+                        Marshal.DestroyStructure(new IntPtr(ptr.ToInt64() + i * structureSize), typeof(tagDSTStructLogicalLinks));
+                    }
                     Marshal.FreeHGlobal(ptr);
                     if (ex != null) { throw ex; }
                 }
@@ -923,6 +932,7 @@ namespace torneTec.PlatformObjects
                         returnList.Add(Marshal.PtrToStringBSTR(ptr));
                         Marshal.FreeBSTR(ptr);
                     }
+                    Marshal.FreeCoTaskMem(list);
                 }
                 catch (COMException ex)
                 {

@@ -908,6 +908,7 @@ namespace torneTec.PlatformObjects
           torneTec.PlatformObjects.KLine.KLineInterfaceSelectionDialog kLineDlg =
            new torneTec.PlatformObjects.KLine.KLineInterfaceSelectionDialog(this.KLineInterfaceSelection);
           kLineDlg.ShowDialog();
+          kLineDlg.Dispose();
         }
         if (this.PhysicalConnection == ECUDiagnosticsPhysicalConnection.ecudCAN)
         {
@@ -922,6 +923,7 @@ namespace torneTec.PlatformObjects
             CAN.CANSelectedChannelIdentity svs = dlg.GetSelectedChannel();
             this.CANInterfaceSelection.WriteSelectedChannel(svs);
           }
+          dlg.Dispose();
         }
       }
     }

@@ -1061,6 +1061,7 @@ namespace torneTec.PlatformObjects.Controls
                                 logicalLink.Deselect();
                                 e.Cancel = true;
                             }  
+                            dlg.Dispose();
                         }
                     }
                 }
@@ -1090,6 +1091,7 @@ namespace torneTec.PlatformObjects.Controls
                         IPmKLineInterfaceSelection klineInterfaceSelection = logicalLink.KLineInterfaceSelection;
                         KLine.KLineInterfaceSelectionDialog dlg = new KLine.KLineInterfaceSelectionDialog(klineInterfaceSelection);
                         dlg.ShowDialog();
+                        dlg.Dispose();
                     }
 
                     if (connection == ECUDiagnosticsPhysicalConnection.ecudCAN)
@@ -1106,6 +1108,7 @@ namespace torneTec.PlatformObjects.Controls
                             CANSelectedChannelIdentity selectedChannel = dlg.GetSelectedChannel();
                             diagDeviceCANInterfaceSelection.WriteSelectedChannel(selectedChannel);
                         }
+                        dlg.Dispose();
                     }
                 }
             }
