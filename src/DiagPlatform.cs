@@ -1154,7 +1154,7 @@ namespace torneTec.PlatformObjects
             // This compares the page ID that the wizard finished on. The database is written back
             // only if the name or the file list changed, and a failed write ends the finish with
             // no further steps.
-            if (WizardPagesHelper.ActiveWizardPageID == 11178)
+            if (WizardPagesHelper.ActiveWizardPageID == (int)DiagnosticsWizardPagesHelper.DiagDeviceExtensionWizardPageIDs.DIAG_DEVICE_EXTENSION_DATABASE_FILES_PAGE_ID)
             {
                 if (this.activeDiagnosticsDatabase.DatabaseNameChanged ||
                   this.activeDiagnosticsDatabase.DatabaseFiles.Dirty)
@@ -1167,11 +1167,11 @@ namespace torneTec.PlatformObjects
             }
 
             // Vehicle selection is applied when finishing on either of these two page IDs.
-            if (WizardPagesHelper.ActiveWizardPageID == 11179 ||
-              WizardPagesHelper.ActiveWizardPageID == 11178)
+            if (WizardPagesHelper.ActiveWizardPageID == (int)DiagnosticsWizardPagesHelper.DiagDeviceExtensionWizardPageIDs.DIAG_DEVICE_EXTENSION_VEHICLE_SELECTION_PAGE_ID ||
+              WizardPagesHelper.ActiveWizardPageID == (int)DiagnosticsWizardPagesHelper.DiagDeviceExtensionWizardPageIDs.DIAG_DEVICE_EXTENSION_DATABASE_FILES_PAGE_ID)
             {
                 PmECUDiagnosticsVehicle vehicle = null;
-                if (WizardPagesHelper.ActiveWizardPageID == 11179)
+                if (WizardPagesHelper.ActiveWizardPageID == (int)DiagnosticsWizardPagesHelper.DiagDeviceExtensionWizardPageIDs.DIAG_DEVICE_EXTENSION_VEHICLE_SELECTION_PAGE_ID)
                 {
                     string vehicleShortName = vehicleSelection.SelectedVehicleShortNameFromWizardPage;
                     // An empty short name from the vehicle page means no vehicle was picked, so
@@ -1201,9 +1201,9 @@ namespace torneTec.PlatformObjects
                 }
             }
 
-            // Unless the wizard finished on page 11180, the link values entered earlier in the
+            // Unless the wizard finished on the logical link page, the link values entered earlier in the
             // wizard are restored before they are applied.
-            if (WizardPagesHelper.ActiveWizardPageID != 11180)
+            if (WizardPagesHelper.ActiveWizardPageID != (int)DiagnosticsWizardPagesHelper.DiagDeviceExtensionWizardPageIDs.DIAG_DEVICE_EXTENSION_LOGICAL_LINK_SELECTION_PAGE_ID)
             {
                 logicalLinkSelection.RestoreValuesSetInWizard();
             }

@@ -1153,7 +1153,7 @@ namespace torneTec.PlatformObjects
         /// </summary>
         public void ExecuteCommandCancel(bool valuesChanged)
         {
-            object ecommand = 2;
+            object ecommand = DiagDeviceExtensionConstants.ExecuteCommandIDCancel;
             object bvalue = valuesChanged;
             object na = null;
             object choice = null;
@@ -1163,13 +1163,13 @@ namespace torneTec.PlatformObjects
             this.LogicalLinkVarDescModification = false;
             this.VarDescFlagModification = false;
             this.parametrizedServicesNeedToBeReloaded = false;
-            platform.Device.ExecuteCommand(39900, ref ecommand, ref bvalue, ref na, ref choice);
+            platform.Device.ExecuteCommand(DiagDeviceExtensionConstants.ExecuteCommandConfigurationWizardClosed, ref ecommand, ref bvalue, ref na, ref choice);
         }
 
         public void ExecuteCommandFinish(bool varDescRelevantModification)
         {
-            int ecommand = 39900;
-            object nvalue = 12325;
+            int ecommand = DiagDeviceExtensionConstants.ExecuteCommandConfigurationWizardClosed;
+            object nvalue = DiagDeviceExtensionConstants.ExecuteCommandIDFinish;
             object bvalue = true;
             // The variable description choice sent to the device is true when the caller reports a
             // relevant change or one was recorded through GeneralVarDescModification.

@@ -149,7 +149,7 @@ namespace torneTec.PlatformObjects
             {
                 if (!this.valid)
                 {
-                    throw new COMException(Resource.Invalidobject, -2147417848);
+                    throw new COMException(Resource.Invalidobject, (int)DiagDeviceExtensionConstants.NativeRPCHResults.RPC_E_DISCONNECTED);
                 }
                 // Passing true lets the device access raise its own not-configurable error; the
                 // return value is ignored.

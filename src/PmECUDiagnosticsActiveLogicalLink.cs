@@ -398,8 +398,7 @@ namespace torneTec.PlatformObjects
         {
             if (!valid && AutomationFlag.IsAutomated)
             {
-                // unchecked lets the HRESULT, whose high bit is set, be passed as a negative int.
-                throw new COMException(Common.ManagedResources.Resource.Invalidobject, unchecked((int)0x80010108));
+                throw new COMException(Common.ManagedResources.Resource.Invalidobject, (int)DiagDeviceExtensionConstants.NativeRPCHResults.RPC_E_DISCONNECTED);
             }
         }
 

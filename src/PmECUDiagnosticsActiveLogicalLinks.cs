@@ -392,7 +392,7 @@ namespace torneTec.PlatformObjects
         {
             if (!valid && AutomationFlag.IsAutomated)
             {
-                throw new COMException(Common.ManagedResources.Resource.Invalidobject, unchecked((int)0x80010108));
+                throw new COMException(Common.ManagedResources.Resource.Invalidobject, (int)DiagDeviceExtensionConstants.NativeRPCHResults.RPC_E_DISCONNECTED);
             }
         }
 

@@ -150,7 +150,7 @@ namespace torneTec.PlatformObjects
             {
                 if (!valid)
                 {
-                    throw new COMException(Resource.Invalidobject, unchecked((int)0x80010108));
+                    throw new COMException(Resource.Invalidobject, (int)DiagDeviceExtensionConstants.NativeRPCHResults.RPC_E_DISCONNECTED);
                 }
                 // Passing true requests the throwing variant; the result is ignored, so only a
                 // thrown exception matters here.

@@ -563,7 +563,7 @@ namespace torneTec.PlatformObjects
                 {
                     // -2147417848 is the HRESULT 0x80010108, RPC_E_DISCONNECTED, so scripting
                     // clients see a disconnected object.
-                    throw new COMException(torneTec.Common.ManagedResources.Resource.Invalidobject, -2147417848);
+                    throw new COMException(torneTec.Common.ManagedResources.Resource.Invalidobject, (int)DiagDeviceExtensionConstants.NativeRPCHResults.RPC_E_DISCONNECTED);
                 }
                 else
                 {

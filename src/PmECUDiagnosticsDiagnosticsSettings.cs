@@ -82,7 +82,7 @@ namespace torneTec.PlatformObjects
             if (AutomationFlag.IsAutomated)
             {
                 if (!valid)
-                    throw new System.Runtime.InteropServices.COMException(torneTec.Common.ManagedResources.Resource.Invalidobject, -2147417848);
+                    throw new System.Runtime.InteropServices.COMException(torneTec.Common.ManagedResources.Resource.Invalidobject, (int)DiagDeviceExtensionConstants.NativeRPCHResults.RPC_E_DISCONNECTED);
                 diagDeviceAccess.IsDeviceConfigurable(true);
             }
         }

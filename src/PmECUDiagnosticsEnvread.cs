@@ -166,7 +166,7 @@ namespace torneTec.PlatformObjects
             // The HRESULT passed to the COMException is what automation clients see as the error
             // code.
             if (!valid && AutomationFlag.IsAutomated)
-                throw new System.Runtime.InteropServices.COMException(torneTec.Common.ManagedResources.Resource.Invalidobject, -2147417848);
+                throw new System.Runtime.InteropServices.COMException(torneTec.Common.ManagedResources.Resource.Invalidobject, (int)DiagDeviceExtensionConstants.NativeRPCHResults.RPC_E_DISCONNECTED);
         }
 
         /// <summary>

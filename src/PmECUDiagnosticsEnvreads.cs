@@ -252,7 +252,7 @@ namespace torneTec.PlatformObjects
             // 0x80010108 is RPC_E_DISCONNECTED, so COM clients see the object as disconnected
             // rather than getting stale data.
             if (!valid && AutomationFlag.IsAutomated)
-                throw new COMException(Resource.Invalidobject, unchecked((int)0x80010108));
+                throw new COMException(Resource.Invalidobject, (int)DiagDeviceExtensionConstants.NativeRPCHResults.RPC_E_DISCONNECTED);
         }
 
         /// <summary>

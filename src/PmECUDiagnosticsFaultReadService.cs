@@ -255,7 +255,7 @@ namespace torneTec.PlatformObjects
                 {
                     // The message comes from the shared resource string. The HRESULT is the fixed
                     // code that every object in this family uses for an invalid object.
-                    throw new COMException(Resource.Invalidobject, -2147417848);
+                    throw new COMException(Resource.Invalidobject, (int)DiagDeviceExtensionConstants.NativeRPCHResults.RPC_E_DISCONNECTED);
                 }
             }
         }

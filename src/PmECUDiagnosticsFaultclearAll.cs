@@ -174,7 +174,7 @@ namespace torneTec.PlatformObjects
                 // still read their cached values.
                 if (AutomationFlag.IsAutomated)
                 {
-                    throw new COMException(Resource.Invalidobject, -2147417848);
+                    throw new COMException(Resource.Invalidobject, (int)DiagDeviceExtensionConstants.NativeRPCHResults.RPC_E_DISCONNECTED);
                 }
             }
         }

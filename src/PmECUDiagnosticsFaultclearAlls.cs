@@ -150,7 +150,7 @@ namespace torneTec.PlatformObjects
 			// An invalidated collection throws only for calls made through automation. Calls from
 			// inside the program still read the stale list.
 			if (!valid && AutomationFlag.IsAutomated)
-				throw new System.Runtime.InteropServices.COMException(Resource.Invalidobject, -2147417848);
+				throw new System.Runtime.InteropServices.COMException(Resource.Invalidobject, (int)DiagDeviceExtensionConstants.NativeRPCHResults.RPC_E_DISCONNECTED);
 		}
 
 		public void SelectFaultClearAllService(string faultClearAllName)

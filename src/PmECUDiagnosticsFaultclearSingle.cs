@@ -185,9 +185,7 @@ namespace torneTec.PlatformObjects
             // direct calls pass through.
             if ((!valid) && (AutomationFlag.IsAutomated))
             {
-                // The HRESULT is cast with unchecked because its high bit is set and it does not
-                // fit a positive int.
-                throw new COMException(Resource.Invalidobject, unchecked((int)0x80010108));
+                throw new COMException(Resource.Invalidobject, (int)DiagDeviceExtensionConstants.NativeRPCHResults.RPC_E_DISCONNECTED);
             }
         }
         /// <summary>

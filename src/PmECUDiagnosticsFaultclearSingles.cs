@@ -198,7 +198,7 @@ namespace torneTec.PlatformObjects
             {
                 if (AutomationFlag.IsAutomated)
                 {
-                    throw new COMException(Resource.Invalidobject, -2147417848);
+                    throw new COMException(Resource.Invalidobject, (int)DiagDeviceExtensionConstants.NativeRPCHResults.RPC_E_DISCONNECTED);
                 }
             }
         }

@@ -173,7 +173,7 @@ namespace torneTec.PlatformObjects
             // Access outside automation is always allowed, even on an invalid object.
             if (!this.valid && AutomationFlag.IsAutomated)
             {
-                throw new COMException(Resource.Invalidobject, -2147417848);
+                throw new COMException(Resource.Invalidobject, (int)DiagDeviceExtensionConstants.NativeRPCHResults.RPC_E_DISCONNECTED);
             }
         }
 

@@ -185,7 +185,7 @@ namespace torneTec.PlatformObjects
         {
             if (!this.valid && AutomationFlag.IsAutomated)
             {
-                throw new COMException(Resource.Invalidobject, unchecked((int)0x80010108));
+                throw new COMException(Resource.Invalidobject, (int)DiagDeviceExtensionConstants.NativeRPCHResults.RPC_E_DISCONNECTED);
             }
         }
 

@@ -822,7 +822,7 @@ namespace torneTec.PlatformObjects
           // Only automation callers get RPC_E_DISCONNECTED. GUI and internal callers carry on and
           // read the stored values of an invalidated link.
           throw new COMException(torneTec.Common.ManagedResources.Resource.Invalidobject,
-            unchecked((int)0x80010108)/*RPC_E_DISCONNECTED*/);
+            (int)DiagDeviceExtensionConstants.NativeRPCHResults.RPC_E_DISCONNECTED);
         }
       }
     }

@@ -316,7 +316,7 @@ namespace torneTec.PlatformObjects
             {
                 // -2147417848 is the HRESULT the code raises for automation access to an
                 // invalidated object.
-                throw new COMException(Resource.Invalidobject, -2147417848);
+                throw new COMException(Resource.Invalidobject, (int)DiagDeviceExtensionConstants.NativeRPCHResults.RPC_E_DISCONNECTED);
             }
         }
 

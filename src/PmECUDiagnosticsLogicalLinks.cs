@@ -179,7 +179,7 @@ namespace torneTec.PlatformObjects
             // Invalid collections throw only for script access. The grid still reads them.
             if (!valid && torneTec.Common.Automation.AutomationFlag.IsAutomated)
             {
-                throw new COMException(torneTec.Common.ManagedResources.Resource.Invalidobject, -2147417848);
+                throw new COMException(torneTec.Common.ManagedResources.Resource.Invalidobject, (int)DiagDeviceExtensionConstants.NativeRPCHResults.RPC_E_DISCONNECTED);
             }
         }
 

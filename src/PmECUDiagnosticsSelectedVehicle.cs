@@ -112,7 +112,7 @@ namespace torneTec.PlatformObjects
             // read the fields of an invalid object and only script access is blocked.
             if (!this.valid && AutomationFlag.IsAutomated)
             {
-                throw new COMException(Resource.Invalidobject, unchecked((int)0x80010108));
+                throw new COMException(Resource.Invalidobject, (int)DiagDeviceExtensionConstants.NativeRPCHResults.RPC_E_DISCONNECTED);
             }
         }
 

@@ -167,7 +167,7 @@ namespace torneTec.PlatformObjects
                     // Automated callers get a COM error once this vehicle has been invalidated by
                     // a list update or reset. Interactive (non-automated) access skips both
                     // checks, so the property grid can still read stale objects.
-                    throw new COMException(Resource.Invalidobject, -2147417848);
+                    throw new COMException(Resource.Invalidobject, (int)DiagDeviceExtensionConstants.NativeRPCHResults.RPC_E_DISCONNECTED);
                 }
                 // Only reached under automation. The argument asks the device access to raise when
                 // configuration is not currently allowed, so every guarded getter also refuses

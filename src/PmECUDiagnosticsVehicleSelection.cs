@@ -226,7 +226,7 @@ namespace torneTec.PlatformObjects
                 if (!valid)
                 {
                     // The COMException carries the HRESULT -2147417848 (0x80010108).
-                    throw new COMException(torneTec.Common.ManagedResources.Resource.Invalidobject, -2147417848);
+                    throw new COMException(torneTec.Common.ManagedResources.Resource.Invalidobject, (int)DiagDeviceExtensionConstants.NativeRPCHResults.RPC_E_DISCONNECTED);
                 }
                 diagDeviceAccess.IsDeviceConfigurable(true);
             }

@@ -97,7 +97,7 @@ namespace torneTec.PlatformObjects
             {
                 if (!valid)
                 {
-                    throw new COMException(Resource.Invalidobject, -2147417848);
+                    throw new COMException(Resource.Invalidobject, (int)DiagDeviceExtensionConstants.NativeRPCHResults.RPC_E_DISCONNECTED);
                 }
                 // Under automation the owning selection must also be valid and configurable,
                 // otherwise it throws.

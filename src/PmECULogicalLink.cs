@@ -165,7 +165,7 @@ namespace torneTec.PlatformObjects
         private void IsValid()
         {
             if (!valid && AutomationFlag.IsAutomated)
-                throw new COMException(Resource.Invalidobject, -2147417848);
+                throw new COMException(Resource.Invalidobject, (int)DiagDeviceExtensionConstants.NativeRPCHResults.RPC_E_DISCONNECTED);
         }
 
         /// <summary>
