@@ -382,12 +382,12 @@ namespace torneTec.PlatformObjects
                     // A process-wide veto: the host can store a two-element array { bool allowed,
                     // string message } under this key. A missing, malformed or allowed entry, or
                     // one without a message, lets the write through.
-                    object[] objArray = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed") as object[];
-                    if (((objArray != null) && (objArray.Length == 2)) && (objArray[0] is bool))
+                    object[] configurationAllowed = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed") as object[];
+                    if (((configurationAllowed != null) && (configurationAllowed.Length == 2)) && (configurationAllowed[0] is bool))
                     {
-                        bool flag = (bool)objArray[0];
-                        string message = objArray[1] as string;
-                        if (!flag && (message != null))
+                        bool allowed = (bool)configurationAllowed[0];
+                        string message = configurationAllowed[1] as string;
+                        if (!allowed && (message != null))
                         {
                             // Checked before the class setter, so a vetoed write leaves the value
                             // unchanged.
@@ -422,12 +422,12 @@ namespace torneTec.PlatformObjects
                 using (new AutomationFlag(true))
                 {
                     // Same application-wide veto as for the other setters.
-                    object[] objArray = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed") as object[];
-                    if (((objArray != null) && (objArray.Length == 2)) && (objArray[0] is bool))
+                    object[] configurationAllowed = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed") as object[];
+                    if (((configurationAllowed != null) && (configurationAllowed.Length == 2)) && (configurationAllowed[0] is bool))
                     {
-                        bool flag = (bool)objArray[0];
-                        string message = objArray[1] as string;
-                        if (!flag && (message != null))
+                        bool allowed = (bool)configurationAllowed[0];
+                        string message = configurationAllowed[1] as string;
+                        if (!allowed && (message != null))
                         {
                             throw new InvalidOperationException(message);
                         }
@@ -461,12 +461,12 @@ namespace torneTec.PlatformObjects
                 {
                     // Same veto; it applies only to automated writes, not to edits made in the
                     // grid.
-                    object[] objArray = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed") as object[];
-                    if (((objArray != null) && (objArray.Length == 2)) && (objArray[0] is bool))
+                    object[] configurationAllowed = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed") as object[];
+                    if (((configurationAllowed != null) && (configurationAllowed.Length == 2)) && (configurationAllowed[0] is bool))
                     {
-                        bool flag = (bool)objArray[0];
-                        string message = objArray[1] as string;
-                        if (!flag && (message != null))
+                        bool allowed = (bool)configurationAllowed[0];
+                        string message = configurationAllowed[1] as string;
+                        if (!allowed && (message != null))
                         {
                             throw new InvalidOperationException(message);
                         }
@@ -499,12 +499,12 @@ namespace torneTec.PlatformObjects
                 using (new AutomationFlag(true))
                 {
                     // Same veto.
-                    object[] objArray = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed") as object[];
-                    if (((objArray != null) && (objArray.Length == 2)) && (objArray[0] is bool))
+                    object[] configurationAllowed = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed") as object[];
+                    if (((configurationAllowed != null) && (configurationAllowed.Length == 2)) && (configurationAllowed[0] is bool))
                     {
-                        bool flag = (bool)objArray[0];
-                        string message = objArray[1] as string;
-                        if (!flag && (message != null))
+                        bool allowed = (bool)configurationAllowed[0];
+                        string message = configurationAllowed[1] as string;
+                        if (!allowed && (message != null))
                         {
                             throw new InvalidOperationException(message);
                         }

@@ -237,7 +237,7 @@ namespace torneTec.PlatformObjects
                         typeof(STAInvoker.STACallWrapper<string>),
                         this,
                         "torneTec.PlatformManagement.Automation.IPmECUDiagnosticsFaultclearSingle.get_DisplayName");
-                    return (string)m_STAInvoker.Call(d);
+                    return m_STAInvoker.Call(d);
 
                 }
                 else
@@ -266,7 +266,7 @@ namespace torneTec.PlatformObjects
                         typeof(STAInvoker.STACallWrapper<string>),
                         this,
                         "torneTec.PlatformManagement.Automation.IPmECUDiagnosticsFaultclearSingle.get_Description");
-                    return (string)m_STAInvoker.Call(d);
+                    return m_STAInvoker.Call(d);
 
                 }
                 else
@@ -293,7 +293,7 @@ namespace torneTec.PlatformObjects
                         typeof(STAInvoker.STACallWrapper<string>),
                         this,
                         "torneTec.PlatformManagement.Automation.IPmECUDiagnosticsFaultclearSingle.get_UniqueName");
-                    return (string)m_STAInvoker.Call(d);
+                    return m_STAInvoker.Call(d);
 
                 }
                 else
@@ -320,7 +320,7 @@ namespace torneTec.PlatformObjects
                         typeof(STAInvoker.STACallWrapper<string>),
                         this,
                         "torneTec.PlatformManagement.Automation.IPmECUDiagnosticsFaultclearSingle.get_ShortName");
-                    return (string)m_STAInvoker.Call(d);
+                    return m_STAInvoker.Call(d);
 
                 }
                 else
@@ -347,7 +347,7 @@ namespace torneTec.PlatformObjects
                         typeof(STAInvoker.STACallWrapper<string>),
                         this,
                         "torneTec.PlatformManagement.Automation.IPmECUDiagnosticsFaultclearSingle.get_LongName");
-                    return (string)m_STAInvoker.Call(d);
+                    return m_STAInvoker.Call(d);
 
                 }
                 else
@@ -375,7 +375,7 @@ namespace torneTec.PlatformObjects
                         this,
                         "torneTec.PlatformManagement.Automation.IPmECUDiagnosticsFaultclearSingle.get_IsSelected");
                     // The invoker returns object, so the bool result is unboxed here.
-                    return (bool)m_STAInvoker.Call(d);
+                    return m_STAInvoker.Call(d);
 
                 }
                 else

@@ -920,8 +920,8 @@ namespace torneTec.PlatformObjects
           {
             //get selected channel to push it to interface management, do it by value because modereless
             //dialog is storing selected channel variable automatically
-            CAN.CANSelectedChannelIdentity svs = dlg.GetSelectedChannel();
-            this.CANInterfaceSelection.WriteSelectedChannel(svs);
+            CAN.CANSelectedChannelIdentity selectedChannel = dlg.GetSelectedChannel();
+            this.CANInterfaceSelection.WriteSelectedChannel(selectedChannel);
           }
           dlg.Dispose();
         }
@@ -1513,7 +1513,7 @@ namespace torneTec.PlatformObjects
         if (logicalLinkType == ECUDiagnosticsLogicalLinkType.ecudtDiagnosticConnection ||
           logicalLinkType == ECUDiagnosticsLogicalLinkType.ecudtPhysicalRouting)
         {
-          PmECUDiagnosticsLogicalLink logicalLinkSelected;
+          PmECUDiagnosticsLogicalLink mainLogicalLink;
 
           //select and deselect main link referred to line before (not the link of the first but the main link)
           if (logicalLinkType == ECUDiagnosticsLogicalLinkType.ecudtDiagnosticConnection)
@@ -1521,14 +1521,14 @@ namespace torneTec.PlatformObjects
             // For a default link the "main" link is its Parent, the group. The group itself is
             // deselected, and then every link whose Parent is that group is deselected except this
             // one.
-            logicalLinkSelected = this.Parent;
+            mainLogicalLink = this.Parent;
             //deselect all other logical links
-            logicalLinkSelected.Deselect();
+            mainLogicalLink.Deselect();
           }
           else
           {
             // A group link is its own main link, so only its children are deselected.
-            logicalLinkSelected = this;
+            mainLogicalLink = this;
           }
           foreach (PmECUDiagnosticsLogicalLink logicalLink in parentCollection)
           {
@@ -1536,7 +1536,7 @@ namespace torneTec.PlatformObjects
             if (logicalLink != null &&
               !logicalLink.Equals(this) &&
               logicalLink.Parent != null &&
-              logicalLink.Parent.Equals(logicalLinkSelected))
+              logicalLink.Parent.Equals(mainLogicalLink))
             {
               logicalLink.Deselect();
             }

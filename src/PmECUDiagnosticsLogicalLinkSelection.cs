@@ -355,22 +355,22 @@ namespace torneTec.PlatformObjects
         public bool IsLogicalLinksUpdateable()
         {
             bool atLeastOneSelected = false;
-            bool protocolPhysicalConnectionCombinationAllowed = false;
+            bool combinationNotAllowed = false;
 
-            foreach (PmECUDiagnosticsLogicalLink var in logicalLinks)
+            foreach (PmECUDiagnosticsLogicalLink logicalLink in logicalLinks)
             {
-                if (var.IsSelected)
+                if (logicalLink.IsSelected)
                 {
                     atLeastOneSelected = true;
 
                     // -> if just one combination is not allowed -> resolution false
-                    protocolPhysicalConnectionCombinationAllowed = protocolPhysicalConnectionCombinationAllowed ||
-                        !IsProtocolPhysicalConnectionCombinationAllowed(var, false);
+                    combinationNotAllowed = combinationNotAllowed ||
+                        !IsProtocolPhysicalConnectionCombinationAllowed(logicalLink, false);
 
                 }
             }
 
-            return atLeastOneSelected && !protocolPhysicalConnectionCombinationAllowed;
+            return atLeastOneSelected && !combinationNotAllowed;
         }
 
         public void UpdateValues()
@@ -472,10 +472,10 @@ namespace torneTec.PlatformObjects
             // nothing selected therefore empties it.
             List<PmECUDiagnosticsLogicalLink> deviceActiveLogicalLinks = new List<PmECUDiagnosticsLogicalLink>();
 
-            foreach (PmECUDiagnosticsLogicalLink var in logicalLinks)
+            foreach (PmECUDiagnosticsLogicalLink logicalLink in logicalLinks)
             {
-                if (var.IsSelected)
-                    deviceActiveLogicalLinks.Add(var);
+                if (logicalLink.IsSelected)
+                    deviceActiveLogicalLinks.Add(logicalLink);
             }
             activeLogicalLinks.UpdateValues(deviceActiveLogicalLinks);
             logicalLinks.Dirty = false;
@@ -752,14 +752,14 @@ namespace torneTec.PlatformObjects
             {
                 bool atLeastOneSelected = false;
 
-                foreach (PmECUDiagnosticsLogicalLink var in logicalLinks)
+                foreach (PmECUDiagnosticsLogicalLink logicalLink in logicalLinks)
                 {
-                    if (var.IsSelected)
+                    if (logicalLink.IsSelected)
                     {
                         atLeastOneSelected = true;
 
                         // check if combination of protocol and physical connection is valid
-                        IsProtocolPhysicalConnectionCombinationAllowed(var, true);
+                        IsProtocolPhysicalConnectionCombinationAllowed(logicalLink, true);
                     }
                 }
 
@@ -828,26 +828,26 @@ namespace torneTec.PlatformObjects
                 // delegate and uses compare-exchange until no concurrent change happened in
                 // between.
                 PropertyChangedEventHandler handler = mPropertyChanged;
-                PropertyChangedEventHandler obj2;
+                PropertyChangedEventHandler original;
                 do
                 {
-                    obj2 = handler;
-                    PropertyChangedEventHandler handler3 = (PropertyChangedEventHandler)Delegate.Combine(obj2, value);
-                    handler = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref mPropertyChanged, handler3, obj2);
+                    original = handler;
+                    PropertyChangedEventHandler updated = (PropertyChangedEventHandler)Delegate.Combine(original, value);
+                    handler = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref mPropertyChanged, updated, original);
                 }
-                while (handler != obj2);
+                while (handler != original);
             }
             remove
             {
                 PropertyChangedEventHandler handler = mPropertyChanged;
-                PropertyChangedEventHandler obj2;
+                PropertyChangedEventHandler original;
                 do
                 {
-                    obj2 = handler;
-                    PropertyChangedEventHandler handler3 = (PropertyChangedEventHandler)Delegate.Remove(obj2, value);
-                    handler = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref mPropertyChanged, handler3, obj2);
+                    original = handler;
+                    PropertyChangedEventHandler updated = (PropertyChangedEventHandler)Delegate.Remove(original, value);
+                    handler = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref mPropertyChanged, updated, original);
                 }
-                while (handler != obj2);
+                while (handler != original);
             }
         }
 

@@ -49,14 +49,12 @@ namespace torneTec.PlatformObjects
                         typeof(STAInvoker.STACallWrapper<int>),
                         this,
                         "torneTec.PlatformManagement.Automation.IPmECUDiagnosticsLogicalLinks.get_Count");
-                    return (int)m_STAInvoker.Call<int>(staCallWrapper);
+                    return m_STAInvoker.Call<int>(staCallWrapper);
                 }
-                int functionReturnValue = default(int);
                 using (new torneTec.Common.Automation.AutomationFlag(true))
                 {
-                    functionReturnValue = Count;
+                    return Count;
                 }
-                return functionReturnValue;
             }
         }
 
@@ -69,14 +67,12 @@ namespace torneTec.PlatformObjects
                     typeof(STAInvoker.STACallWrapper<IEnumerator>),
                     this,
                     "torneTec.PlatformManagement.Automation.IPmECUDiagnosticsLogicalLinks.GetEnumerator");
-                return (IEnumerator)m_STAInvoker.Call<IEnumerator>(staCallWrapper);
+                return m_STAInvoker.Call<IEnumerator>(staCallWrapper);
             }
-            IEnumerator functionReturnValue = default(IEnumerator);
             using (new torneTec.Common.Automation.AutomationFlag(true))
             {
-                functionReturnValue = GetEnumerator();
+                return GetEnumerator();
             }
-            return functionReturnValue;
         }
 
         bool PlatformManagement.Automation.IPmECUDiagnosticsLogicalLinks.Contains(object Item)
@@ -88,14 +84,12 @@ namespace torneTec.PlatformObjects
                     typeof(STAInvoker.STACallWrapper<bool, object>),
                     this,
                     "torneTec.PlatformManagement.Automation.IPmECUDiagnosticsLogicalLinks.Contains");
-                return (bool)m_STAInvoker.Call<bool, object>(staCallWrapper, Item);
+                return m_STAInvoker.Call<bool, object>(staCallWrapper, Item);
             }
-            bool functionReturnValue = default(bool);
             using (new torneTec.Common.Automation.AutomationFlag(true))
             {
-                functionReturnValue = Contains(Item);
+                return Contains(Item);
             }
-            return functionReturnValue;
         }
 
         IPmECUDiagnosticsLogicalLink PlatformManagement.Automation.IPmECUDiagnosticsLogicalLinks.Item(object Index)
@@ -109,12 +103,10 @@ namespace torneTec.PlatformObjects
                     "torneTec.PlatformManagement.Automation.IPmECUDiagnosticsLogicalLinks.Item");
                 return m_STAInvoker.Call<IPmECUDiagnosticsLogicalLink, object>(staCallWrapper, Index);
             }
-            IPmECUDiagnosticsLogicalLink functionReturnValue = default(IPmECUDiagnosticsLogicalLink);
             using (new torneTec.Common.Automation.AutomationFlag(true))
             {
-                functionReturnValue = Item(Index);
+                return Item(Index);
             }
-            return functionReturnValue;
         }
 
         #endregion
@@ -231,13 +223,13 @@ namespace torneTec.PlatformObjects
         public void UpdateValues(List<PmECUDiagnosticsLogicalLink> logicalLinksFromDevice)
         {
             // reset all;
-            Dictionary<string, PmECUDiagnosticsLogicalLink> newProps = new Dictionary<string, PmECUDiagnosticsLogicalLink>();
+            Dictionary<string, PmECUDiagnosticsLogicalLink> existingLogicalLinks = new Dictionary<string, PmECUDiagnosticsLogicalLink>();
             // Existing links are indexed by ShortName so instances already handed out are reused
             // and keep their identity. A duplicate ShortName in the current list would make Add
             // throw.
             foreach (PmECUDiagnosticsLogicalLink logicalLink in this.logicalLinks)
             {
-                newProps.Add(logicalLink.ShortName, logicalLink);
+                existingLogicalLinks.Add(logicalLink.ShortName, logicalLink);
                 logicalLink.Valid = false;
                 // Handlers are removed before they are added again below, so a reused link never
                 // ends up subscribed twice.
@@ -248,9 +240,9 @@ namespace torneTec.PlatformObjects
             PmECUDiagnosticsLogicalLink newLogicalLink;
             foreach (PmECUDiagnosticsLogicalLink logicalLinkReceived in logicalLinksFromDevice)
             {
-                if (newProps.ContainsKey(logicalLinkReceived.ShortName))
+                if (existingLogicalLinks.ContainsKey(logicalLinkReceived.ShortName))
                 {
-                    newLogicalLink = newProps[logicalLinkReceived.ShortName];
+                    newLogicalLink = existingLogicalLinks[logicalLinkReceived.ShortName];
                     newLogicalLink.Valid = true;
                     newLogicalLink.UpdateValues(logicalLinkReceived.ShortName, logicalLinkReceived.LongName, logicalLinkReceived.Description, logicalLinkReceived.DisplayName, logicalLinkReceived.ParentShortName, logicalLinkReceived.IsSelected, logicalLinkReceived.LogicalLinkCollapsed, logicalLinkReceived.PhysicalConnection, logicalLinkReceived.Protocol, logicalLinkReceived.Type, logicalLinkReceived.CANChannelAndSerialNumber, logicalLinkReceived.COMPortAndSerialNumber, logicalLinkReceived.CANOfflineUserId, logicalLinkReceived.CANChannel, logicalLinkReceived.CANInterfaceType, logicalLinkReceived.COMPort);
                 }

@@ -65,14 +65,12 @@ namespace torneTec.PlatformObjects
                         "torneTec.PlatformManagement.Automation.IPmECUDiagnosticsVehicleSelection.get_SelectedVehicle");
                     return m_STAInvoker.Call<IPmECUDiagnosticsSelectedVehicle>(staCallWrapper);
                 }
-                IPmECUDiagnosticsSelectedVehicle functionReturnValue = default(IPmECUDiagnosticsSelectedVehicle);
                 // The flag makes IsValidAndConfigurable and SelectedVehicle apply the script
                 // rules, such as throwing on invalid or returning null.
                 using (new torneTec.Common.Automation.AutomationFlag(true))
                 {
-                    functionReturnValue = SelectedVehicle;
+                    return SelectedVehicle;
                 }
-                return functionReturnValue;
             }
         }
 
@@ -89,12 +87,10 @@ namespace torneTec.PlatformObjects
                         "torneTec.PlatformManagement.Automation.IPmECUDiagnosticsVehicleSelection.get_Vehicles");
                     return m_STAInvoker.Call<IPmECUDiagnosticsVehicles>(staCallWrapper);
                 }
-                IPmECUDiagnosticsVehicles functionReturnValue = default(IPmECUDiagnosticsVehicles);
                 using (new torneTec.Common.Automation.AutomationFlag(true))
                 {
-                    functionReturnValue = Vehicles;
+                    return Vehicles;
                 }
-                return functionReturnValue;
             }
         }
 

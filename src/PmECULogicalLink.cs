@@ -79,10 +79,10 @@ namespace torneTec.PlatformObjects
                     // The application domain may hold a two-element array {allowed flag, message};
                     // configuration is refused only when the flag is false and the message is a
                     // string.
-                    object[] isConfigAllowed = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed") as object[];
-                    if (isConfigAllowed != null && isConfigAllowed.Length == 2 && isConfigAllowed[0] is bool && (bool)isConfigAllowed[0] == false)
+                    object[] configurationAllowed = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed") as object[];
+                    if (configurationAllowed != null && configurationAllowed.Length == 2 && configurationAllowed[0] is bool && (bool)configurationAllowed[0] == false)
                     {
-                        string errorMessage = isConfigAllowed[1] as string;
+                        string errorMessage = configurationAllowed[1] as string;
                         if (errorMessage != null)
                             throw new InvalidOperationException(errorMessage);
                     }

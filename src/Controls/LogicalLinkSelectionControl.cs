@@ -1097,8 +1097,7 @@ namespace torneTec.PlatformObjects.Controls
                     if (connection == ECUDiagnosticsPhysicalConnection.ecudCAN)
                     {
                         var diagDeviceCANInterfaceSelection = logicalLink.CANInterfaceSelection as PmDiagDeviceCANInterfaceSelection;
-                        PmCANInterfaceSelection canInterfaceSelection = diagDeviceCANInterfaceSelection as PmCANInterfaceSelection;
-                        DSCANInterfaceSelectionDialog dlg = new DSCANInterfaceSelectionDialog(canInterfaceSelection);
+                        DSCANInterfaceSelectionDialog dlg = new DSCANInterfaceSelectionDialog(diagDeviceCANInterfaceSelection);
                         DialogResult dlgResult = dlg.ShowDialog();
 
                         // The CAN channel is only written back on OK. The K-Line dialog result is
@@ -1306,7 +1305,7 @@ namespace torneTec.PlatformObjects.Controls
                                             ECUDiagnosticEnumExtender.GetDefaultPhysicalConnection((ECUDiagnosticsProtocol)nodeOrgin.Cells[protocolColumn.Index].Value);
                                         foreach (DiagnosticsLocalizedEnumWrapper value in comboValues)
                                         {
-                                            ECUDiagnosticsPhysicalConnection diagConnection = (ECUDiagnosticsPhysicalConnection)(value as DiagnosticsLocalizedEnumWrapper).Value;
+                                            ECUDiagnosticsPhysicalConnection diagConnection = (ECUDiagnosticsPhysicalConnection)value.Value;
                                             
                                             if (diagConnection == logicalLink.PhysicalConnection)
                                             {
@@ -1384,7 +1383,7 @@ namespace torneTec.PlatformObjects.Controls
                 
                 // The cell is set explicitly because values reach the model through this handler,
                 // not through the grid's binding.
-                node.Cells[protocolColumn.Index].Value = (object)currentProtocol; 
+                node.Cells[protocolColumn.Index].Value = currentProtocol; 
             }
             logicalLinksDataGridTreeView.InvalidateCell(cell);
         }
