@@ -374,7 +374,6 @@ namespace torneTec.PlatformObjects
                         typeof(STAInvoker.STACallWrapper<bool>),
                         this,
                         "torneTec.PlatformManagement.Automation.IPmECUDiagnosticsFaultclearSingle.get_IsSelected");
-                    // The invoker returns object, so the bool result is unboxed here.
                     return m_STAInvoker.Call(d);
 
                 }

@@ -79,7 +79,7 @@ namespace torneTec.PlatformObjects
                 // their own state.
                 foreach (PmECUDiagnosticsVehicle vehicle in this.vehicles)
                 {
-                    (vehicle).Valid = value;
+                    vehicle.Valid = value;
                 }
             }
             get

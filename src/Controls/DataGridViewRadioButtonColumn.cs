@@ -70,7 +70,7 @@ namespace torneTec.PlatformObjects.Controls
         {
             if (formattedValue is bool)
             {
-                return (bool)formattedValue;
+                return formattedValue;
             }
             else
             {

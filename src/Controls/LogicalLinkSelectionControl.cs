@@ -341,7 +341,7 @@ namespace torneTec.PlatformObjects.Controls
             // The stored int is cast straight to the enum. NONE or any unknown value
             // leaves all three mode items unchecked, and checkExpanding then falls back to the
             // per-link collapse flags.
-            DiagnosticsWizardPagesHelper.TreeCollapseSetting treeSetting = (DiagnosticsWizardPagesHelper.TreeCollapseSetting)m_wizardPagesHelper.ReadIntConfigurationValue("LogicalLinkSelectionControlTreeCollapseSetting", 0);            
+            DiagnosticsWizardPagesHelper.TreeCollapseSetting treeSetting = (DiagnosticsWizardPagesHelper.TreeCollapseSetting)m_wizardPagesHelper.ReadIntConfigurationValue("LogicalLinkSelectionControlTreeCollapseSetting", (int)DiagnosticsWizardPagesHelper.TreeCollapseSetting.NONE);            
             switch (treeSetting)
             {
                 default:

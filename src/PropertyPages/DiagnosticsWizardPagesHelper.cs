@@ -175,7 +175,7 @@ namespace torneTec.PlatformObjects.PropertyPages
             m_diagDeviceAccess = diagDeviceAccess;
             m_varDescReloadAccepted = false;
             // The active page is not cleared by reset, so it survives between wizard runs.
-            activeWizardPage = 0;
+            activeWizardPage = (int)DiagDeviceExtensionWizardPageIDs.DIAG_DEVICE_EXTENSION_NO_PAGE_ACTIVE;
 
             // If handler setup throws, m_messageHandler is null and m_messageGUI is never
             // assigned, so every show method that checks m_messageGUI throws
