@@ -29,7 +29,7 @@ namespace torneTec.PlatformObjects
         private DeviceExtensionBase platform;
 
         private bool vehicleVarDescChange;
-        private bool varDescRelevantChange;
+        private bool generalVarDescChange;
         private bool logicalLinkVarDescChange;
         private bool varDescFlagChange;
         private bool databaseVarDescChange;
@@ -192,12 +192,12 @@ namespace torneTec.PlatformObjects
         {
             get
             {
-                IEnumerable<IPlatformObject> platformsInProject
+                IEnumerable<IPlatformObject> platformsInExperiment
                     = this.experimentPlatformAccess.GetPlatforms(ExperimentPlatformAccessScope.ExperimentalStage);
 
-                foreach (IPlatformObject platformInProject in platformsInProject)
+                foreach (IPlatformObject platformInExperiment in platformsInExperiment)
                 {
-                    if (platformInProject.Equals(this.platform)) { return true; }
+                    if (platformInExperiment.Equals(this.platform)) { return true; }
                 }
 
                 return false;
@@ -256,11 +256,11 @@ namespace torneTec.PlatformObjects
         {
             get
             {
-                return this.varDescRelevantChange;
+                return this.generalVarDescChange;
             }
             set
             {
-                this.varDescRelevantChange = value;
+                this.generalVarDescChange = value;
             }
         }
 
@@ -911,20 +911,20 @@ namespace torneTec.PlatformObjects
 
                     // The device returns an array of BSTR pointers whose element width depends on
                     // the process: 4 bytes in a 32 bit process and 8 bytes in a 64 bit one.
-                    // Element i is read at i * structSize; for example, the third entry in a 64
+                    // Element i is read at i * pointerSize; for example, the third entry in a 64
                     // bit process is at offset 16.
-                    int structSize = Marshal.SizeOf(internalIntType);
+                    int pointerSize = Marshal.SizeOf(internalIntType);
 
                     for (int i = 0; i < itemCount; i++)
                     {
                         IntPtr ptr = IntPtr.Zero;
-                        if (structSize == 4)
+                        if (pointerSize == 4)
                         {
-                            ptr = new IntPtr(Marshal.ReadInt32(list, i * structSize));
+                            ptr = new IntPtr(Marshal.ReadInt32(list, i * pointerSize));
                         }
                         else
                         {
-                            ptr = new IntPtr(Marshal.ReadInt64(list, i * structSize));
+                            ptr = new IntPtr(Marshal.ReadInt64(list, i * pointerSize));
                         }
 
                         // Each BSTR is copied into a managed string and then freed here, one entry
@@ -980,8 +980,8 @@ namespace torneTec.PlatformObjects
         /// </summary>
         private IDSLogicalLink GetInternalLLInterface(string logicalLinkName)
         {
-            IDSDiagDevice propertyPage = platform.Device as IDSDiagDevice;
-            IDSLogicalLinks logicalLinks = propertyPage.LogicalLinks;
+            IDSDiagDevice diagDevice = platform.Device as IDSDiagDevice;
+            IDSLogicalLinks logicalLinks = diagDevice.LogicalLinks;
 
             foreach (IDSLogicalLink ll in logicalLinks)
             {
@@ -1174,7 +1174,7 @@ namespace torneTec.PlatformObjects
             // The variable description choice sent to the device is true when the caller reports a
             // relevant change or one was recorded through GeneralVarDescModification.
             object choice = varDescRelevantModification || this.GeneralVarDescModification;
-            object choice2 = this.parametrizedServicesNeedToBeReloaded;
+            object reloadChoice = this.parametrizedServicesNeedToBeReloaded;
             // The reload request is copied before the flags are reset, because the event below
             // must still fire for this finish even though the field is already cleared.
             bool reload = this.parametrizedServicesNeedToBeReloaded;
@@ -1184,7 +1184,7 @@ namespace torneTec.PlatformObjects
             this.LogicalLinkVarDescModification = false;
             this.VarDescFlagModification = false;
             this.parametrizedServicesNeedToBeReloaded = false;
-            platform.Device.ExecuteCommand(ecommand, ref nvalue, ref bvalue, ref choice, ref choice2);
+            platform.Device.ExecuteCommand(ecommand, ref nvalue, ref bvalue, ref choice, ref reloadChoice);
             // Subscribers are notified only after the finish command has been sent to the device.
             if (reload)
             {

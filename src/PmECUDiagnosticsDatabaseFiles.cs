@@ -62,7 +62,7 @@ namespace torneTec.PlatformObjects
         /// <summary>
         /// Holds the ListChanged subscribers; the accessors update it with compare-and-swap.
         /// </summary>
-        private EventHandler fListChangedEventArgs;
+        private EventHandler fListChangedHandlers;
 
         
 
@@ -641,9 +641,9 @@ namespace torneTec.PlatformObjects
                 // Sorting only happens here, so while notifications are off the list keeps
                 // insertion order.
                 this.activeFileList.Sort(this);
-                if (this.fListChangedEventArgs != null)
+                if (this.fListChangedHandlers != null)
                 {
-                    this.fListChangedEventArgs.Invoke(this, new EventArgs());
+                    this.fListChangedHandlers.Invoke(this, new EventArgs());
                 }
             }
         }
@@ -780,7 +780,7 @@ namespace torneTec.PlatformObjects
             {
                 // Lock-free subscribe: combine with a snapshot and publish only if no other thread
                 // changed the field in the meantime; otherwise retry with the new value.
-                var h = this.fListChangedEventArgs;
+                var h = this.fListChangedHandlers;
                 EventHandler d;
                 do
                 {
@@ -788,7 +788,7 @@ namespace torneTec.PlatformObjects
 
                     EventHandler h2 = (EventHandler)Delegate.Combine(d, value);
 
-                    h = Interlocked.CompareExchange(ref fListChangedEventArgs, h2, d);
+                    h = Interlocked.CompareExchange(ref fListChangedHandlers, h2, d);
                 } while (h != d);
             }
 
@@ -796,7 +796,7 @@ namespace torneTec.PlatformObjects
             {
                 // Same compare-and-swap loop as add, using Delegate.Remove; removing a handler
                 // that is not subscribed leaves the field as it was.
-                var h = this.fListChangedEventArgs;
+                var h = this.fListChangedHandlers;
                 EventHandler d;
                 do
                 {
@@ -804,7 +804,7 @@ namespace torneTec.PlatformObjects
 
                     EventHandler h2 = (EventHandler)(Delegate.Remove(d, value));
 
-                    h = Interlocked.CompareExchange(ref fListChangedEventArgs, h2, d);
+                    h = Interlocked.CompareExchange(ref fListChangedHandlers, h2, d);
                 } while (h != d);
             }
         }

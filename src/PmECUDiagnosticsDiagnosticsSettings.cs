@@ -268,12 +268,12 @@ namespace torneTec.PlatformObjects
                         // The host can block configuration by storing an object array of length 2
                         // in the AppDomain data, holding false and a message string. Any other
                         // shape, including missing data, lets the write go through.
-                        object more = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed");
+                        object configurationAllowedData = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed");
                         object[] configState;
                         string message;
                         // The message given by the host becomes the InvalidOperationException text
                         // seen by the automation caller.
-                        if (((configState = more as object[]) != null) && (configState.Length == 2) && (configState[0] is bool) && ((bool)(configState[0]) == false) && ((message = (configState[1] as string)) != null))
+                        if (((configState = configurationAllowedData as object[]) != null) && (configState.Length == 2) && (configState[0] is bool) && ((bool)(configState[0]) == false) && ((message = (configState[1] as string)) != null))
                             throw new InvalidOperationException(message);
                         // Assigns through the public property, so the validity and configurability
                         // checks and the change notification still run.
@@ -311,10 +311,10 @@ namespace torneTec.PlatformObjects
                 {
                     using (new AutomationFlag(true))
                     {
-                        object more = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed");
+                        object configurationAllowedData = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed");
                         object[] configState;
                         string message;
-                        if (((configState = more as object[]) != null) && (configState.Length == 2) && (configState[0] is bool) && ((bool)(configState[0]) == false) && ((message = (configState[1] as string)) != null))
+                        if (((configState = configurationAllowedData as object[]) != null) && (configState.Length == 2) && (configState[0] is bool) && ((bool)(configState[0]) == false) && ((message = (configState[1] as string)) != null))
                             throw new InvalidOperationException(message);
                         DiagComParameterLimitsCheck = value;
                     }
@@ -349,10 +349,10 @@ namespace torneTec.PlatformObjects
                 {
                     using (new AutomationFlag(true))
                     {
-                        object more = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed");
+                        object configurationAllowedData = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed");
                         object[] configState;
                         string message;
-                        if (((configState = more as object[]) != null) && (configState.Length == 2) && (configState[0] is bool) && ((bool)(configState[0]) == false) && ((message = (configState[1] as string)) != null))
+                        if (((configState = configurationAllowedData as object[]) != null) && (configState.Length == 2) && (configState[0] is bool) && ((bool)(configState[0]) == false) && ((message = (configState[1] as string)) != null))
                             throw new InvalidOperationException(message);
                         ExecuteTesterPresentDuringConnectionCheck = value;
                     }
@@ -387,10 +387,10 @@ namespace torneTec.PlatformObjects
                 {
                     using (new AutomationFlag(true))
                     {
-                        object more = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed");
+                        object configurationAllowedData = AppDomain.CurrentDomain.GetData("torneTec.PlatformManagement.Automation.ConfigurationAllowed");
                         object[] configState;
                         string message;
-                        if (((configState = more as object[]) != null) && (configState.Length == 2) && (configState[0] is bool) && ((bool)(configState[0]) == false) && ((message = (configState[1] as string)) != null))
+                        if (((configState = configurationAllowedData as object[]) != null) && (configState.Length == 2) && (configState[0] is bool) && ((bool)(configState[0]) == false) && ((message = (configState[1] as string)) != null))
                             throw new InvalidOperationException(message);
                         ExecuteStartCommDuringConnectionCheck = value;
                     }

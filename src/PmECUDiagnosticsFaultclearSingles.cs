@@ -71,17 +71,17 @@ namespace torneTec.PlatformObjects
         public PmECUDiagnosticsFaultclearSingle Item(object index)
         {
             IsValid();
-            PmECUDiagnosticsFaultclearSingle fcAll = null;
+            PmECUDiagnosticsFaultclearSingle fcSingle = null;
             // A string index is matched by unique name, case-sensitive and ordinal by Equals. The
             // first match wins.
             if (index is string)
             {
                 string indexStr = index.ToString();
-                foreach (PmECUDiagnosticsFaultclearSingle fcAllTemp in faultclearSingleList)
+                foreach (PmECUDiagnosticsFaultclearSingle fcSingleTemp in faultclearSingleList)
                 {
-                    if (fcAllTemp.UniqueName.Equals(indexStr))
+                    if (fcSingleTemp.UniqueName.Equals(indexStr))
                     {
-                        fcAll = fcAllTemp;
+                        fcSingle = fcSingleTemp;
                         break;
                     }
                 }
@@ -95,20 +95,20 @@ namespace torneTec.PlatformObjects
                     int indexInt = (int)Convert.ChangeType(index, typeof(int));
                     // The index is zero-based. An out-of-range position throws
                     // ArgumentOutOfRangeException from the list itself.
-                    fcAll = faultclearSingleList[indexInt];
+                    fcSingle = faultclearSingleList[indexInt];
                 }
                 catch (InvalidCastException)
                 {
                     // Do nothing; exception will be thrown at the end
                 }
             }
-            if (fcAll == null)
+            if (fcSingle == null)
             {
                 // This is reached when no name matches or the index could not be cast, so both
                 // failures surface as the same exception type.
                 throw new ArgumentOutOfRangeException();
             }
-            return fcAll;
+            return fcSingle;
         }
 
         /// <summary>
@@ -138,9 +138,9 @@ namespace torneTec.PlatformObjects
                 // NullReferenceException here.
                 compare = item.ToString();
             }
-            foreach (PmECUDiagnosticsFaultclearSingle fcAll in faultclearSingleList)
+            foreach (PmECUDiagnosticsFaultclearSingle fcSingle in faultclearSingleList)
             {
-                if (fcAll.UniqueName.Equals(compare))
+                if (fcSingle.UniqueName.Equals(compare))
                 {
                     return true;
                 }
@@ -156,11 +156,11 @@ namespace torneTec.PlatformObjects
         {
             IsValid();
             // The first selected entry in device order is returned.
-            foreach (PmECUDiagnosticsFaultclearSingle fcAll in faultclearSingleList)
+            foreach (PmECUDiagnosticsFaultclearSingle fcSingle in faultclearSingleList)
             {
-                if (fcAll.IsSelected)
+                if (fcSingle.IsSelected)
                 {
-                    return fcAll;
+                    return fcSingle;
                 }
             }
             // With no selection the first entry is the default. An empty list makes this throw
@@ -180,11 +180,11 @@ namespace torneTec.PlatformObjects
             set
             {
                 valid = value;
-                foreach (PmECUDiagnosticsFaultclearSingle fcAll in faultclearSingleList)
+                foreach (PmECUDiagnosticsFaultclearSingle fcSingle in faultclearSingleList)
                 {
                     // Validity is pushed down to every entry so that entries handed to COM callers
                     // become invalid together with the collection.
-                    fcAll.Valid = value;
+                    fcSingle.Valid = value;
                 }
             }
         }
@@ -212,13 +212,13 @@ namespace torneTec.PlatformObjects
             // chosen entry's own flag is left for the caller to set.
             diagDeviceAccess.SelectFaultClearSingle(logicalLinkName, faultreadServiceName,
                 faultClearSingleName);
-            foreach (PmECUDiagnosticsFaultclearSingle fcAll in faultclearSingleList)
+            foreach (PmECUDiagnosticsFaultclearSingle fcSingle in faultclearSingleList)
             {
-                if (!fcAll.UniqueName.Equals(faultClearSingleName))
+                if (!fcSingle.UniqueName.Equals(faultClearSingleName))
                 {
                     // Every other entry is deselected. Names are compared exactly, so an entry
                     // that differs only in case is also deselected.
-                    fcAll.IsSelected = false;
+                    fcSingle.IsSelected = false;
                 }
             }
         }
@@ -236,14 +236,14 @@ namespace torneTec.PlatformObjects
             Dictionary<string, PmECUDiagnosticsFaultclearSingle> oldFaultclearSingles =
                 new Dictionary<string, PmECUDiagnosticsFaultclearSingle>();
 
-            foreach (PmECUDiagnosticsFaultclearSingle fcAll in faultclearSingleList)
+            foreach (PmECUDiagnosticsFaultclearSingle oldFcSingle in faultclearSingleList)
             {
                 // The key comes from ToString, which is expected to match UniqueName as the lookup
                 // key below. A duplicate name in the old list makes Add throw.
-                oldFaultclearSingles.Add(fcAll.ToString(), fcAll);
+                oldFaultclearSingles.Add(oldFcSingle.ToString(), oldFcSingle);
                 // Every old entry is invalidated first. Only entries that the device still reports
                 // are made valid again below.
-                fcAll.Valid = false;
+                oldFcSingle.Valid = false;
             }
             faultclearSingleList.Clear();
                 

@@ -89,8 +89,8 @@ namespace torneTec.PlatformObjects.Controls
             }
             else
             {
-                System.Windows.Forms.VisualStyles.RadioButtonState sides = (bool)value == true ? System.Windows.Forms.VisualStyles.RadioButtonState.CheckedNormal : System.Windows.Forms.VisualStyles.RadioButtonState.UncheckedNormal;
-                Size size = System.Windows.Forms.RadioButtonRenderer.GetGlyphSize(graphics, sides);
+                System.Windows.Forms.VisualStyles.RadioButtonState glyphState = (bool)value == true ? System.Windows.Forms.VisualStyles.RadioButtonState.CheckedNormal : System.Windows.Forms.VisualStyles.RadioButtonState.UncheckedNormal;
+                Size size = System.Windows.Forms.RadioButtonRenderer.GetGlyphSize(graphics, glyphState);
                 // Preferred size is the glyph plus the padding on each side. For example, a 13x13
                 // glyph with 2-pixel padding on all sides gives 17x17.
                 size.Width = size.Width + cellStyle.Padding.Left + cellStyle.Padding.Right;
@@ -126,16 +126,16 @@ namespace torneTec.PlatformObjects.Controls
             {
                 return;
             }
-            System.Windows.Forms.VisualStyles.RadioButtonState sides = (bool)value == true ? System.Windows.Forms.VisualStyles.RadioButtonState.CheckedNormal : System.Windows.Forms.VisualStyles.RadioButtonState.UncheckedNormal;
+            System.Windows.Forms.VisualStyles.RadioButtonState glyphState = (bool)value == true ? System.Windows.Forms.VisualStyles.RadioButtonState.CheckedNormal : System.Windows.Forms.VisualStyles.RadioButtonState.UncheckedNormal;
             Size size = System.Windows.Forms.RadioButtonRenderer.GetGlyphSize(
                 graphics,
-                sides);
+                glyphState);
             // Centers the glyph in the cell. For example, a 40-pixel-wide cell with a 13-pixel
             // glyph draws at X + 13.
             System.Windows.Forms.RadioButtonRenderer.DrawRadioButton(graphics,
                 new Point(cellBounds.X + (cellBounds.Width - size.Width) / 2,
                     cellBounds.Y + (cellBounds.Height - size.Height) / 2),
-                sides);
+                glyphState);
         }
 
         protected override void OnContentClick(DataGridViewCellEventArgs e)

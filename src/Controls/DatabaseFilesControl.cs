@@ -526,8 +526,8 @@ namespace torneTec.PlatformObjects.Controls
                 // selection.
                 if (this.database.VehicleSelection.Vehicles.Count == 0)
                 {
-                    IDS_ERROR_NO_VI_FOR_ODX messageNotAllFilesLoaded = new IDS_ERROR_NO_VI_FOR_ODX();
-                    this.wizardPagesHelper.showErrorMessage(messageNotAllFilesLoaded);
+                    IDS_ERROR_NO_VI_FOR_ODX messageNoVehicle = new IDS_ERROR_NO_VI_FOR_ODX();
+                    this.wizardPagesHelper.showErrorMessage(messageNoVehicle);
                     if (this.databaseChanged)
                     {
                         returnFromWaitState();
@@ -831,14 +831,14 @@ namespace torneTec.PlatformObjects.Controls
                 string filename = row.Cells[this.FilenameColumn.Index].Value.ToString();
                 PmECUDiagnosticsDatabaseFile file = this.database.DatabaseFiles.Item4GUI(filename);
 
-                bool resetDeleteFlag = true;
+                bool wasValidBeforeCheck = true;
                 
                 // A file not marked Valid is switched to Valid only for the checks below.
-                // resetDeleteFlag records the state to put back.
+                // wasValidBeforeCheck records the state to put back.
                 if (!file.Valid)
                 {
                     file.Valid = true;
-                    resetDeleteFlag = false;
+                    wasValidBeforeCheck = false;
                 }
 
                 // The VarDesc confirmation is asked at most once per call, however many relevant
@@ -851,9 +851,9 @@ namespace torneTec.PlatformObjects.Controls
                 }
 
                 // This restores the file's earlier Valid state. A file that entered as invalid
-                // gets false back (resetDeleteFlag false), and a valid one gets true. So the
+                // gets false back (wasValidBeforeCheck false), and a valid one gets true. So the
                 // method leaves the database flags as it found them.
-                file.Valid = resetDeleteFlag;
+                file.Valid = wasValidBeforeCheck;
 
                 // Once the user declines the confirmation, no later row can change the outcome, so
                 // the loop stops.

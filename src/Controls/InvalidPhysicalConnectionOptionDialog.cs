@@ -280,7 +280,7 @@ namespace torneTec.PlatformObjects.Controls
     }
 
     // Cell value changed, toggle the selection of the logical link
-    private void linkDataGridView_SelectionChanged(object sender, DataGridViewCellEventArgs e)
+    private void linkDataGridView_CellValueChanged(object sender, DataGridViewCellEventArgs e)
     {
       // Handles CellValueChanged; returns when no cell is selected.
       if (linkDataGridView.SelectedCells.Count == 0)
@@ -463,7 +463,7 @@ namespace torneTec.PlatformObjects.Controls
       this.linkDataGridView.CellContentClick += new DataGridViewCellEventHandler(DataGridView_CellContentClick);
       this.linkDataGridView.EditingControlShowing += new DataGridViewEditingControlShowingEventHandler(DataGridView_EditingControlShowing);
       this.linkDataGridView.CurrentCellDirtyStateChanged += new System.EventHandler(this.linkDataGridView_CurrentCellDirtyStateChanged);
-      this.linkDataGridView.CellValueChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.linkDataGridView_SelectionChanged);
+      this.linkDataGridView.CellValueChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.linkDataGridView_CellValueChanged);
       this.linkDataGridView.EditMode = DataGridViewEditMode.EditProgrammatically;
       this.linkDataGridView.KeyDown += new KeyEventHandler(OnLinkDataGridViewKeyDown);
       this.linkDataGridView.CellClick += new DataGridViewCellEventHandler(OnLinkDataGridViewCellClick);

@@ -248,7 +248,7 @@ namespace torneTec.PlatformObjects.Controls
         private bool m_initializing;
         private PmECUDiagnosticsLogicalLinkSelection m_logicalLinkSelection;
         private torneTec.PlatformObjects.PropertyPages.DiagnosticsWizardPagesHelper m_wizardPagesHelper;
-        HashSet<ComboBox> paintedComboboxes;
+        HashSet<ComboBox> comboboxesWithEventHandler;
         EventHandler eventHandler;
         KeyEventHandler comboboxKeyHandler;
         private bool handlingContextMenuClick;
@@ -264,7 +264,7 @@ namespace torneTec.PlatformObjects.Controls
             InitializeComponent();   
         
             // Fill the internal lists
-            paintedComboboxes = new HashSet<ComboBox>();
+            comboboxesWithEventHandler = new HashSet<ComboBox>();
             // The delegates are created once and kept, so the same instances can be removed with
             // -= in PaneLeft.
             eventHandler = new EventHandler(OnDataGridViewComboboxDropDownClosed);
@@ -389,7 +389,7 @@ namespace torneTec.PlatformObjects.Controls
                     // This becomes true for physical routing or diagnostic connection links, not
                     // for functional group links. Those are the links that stay visible when
                     // hiding is on.
-                    bool hasPRyOrFGLinks = false;
+                    bool hasPROrDCLinks = false;
 
                     foreach (PmECUDiagnosticsLogicalLink logicalLink in logicalLinkSelection.LogicalLinks)
                     {
@@ -406,15 +406,15 @@ namespace torneTec.PlatformObjects.Controls
                             // Check if there is at least one physical routing and/or diagnostic connection link   
                             case (ECUDiagnosticsLogicalLinkType)(OdxSchemaEnums.ODX_LOGICAL_LINK_TYPE.ODX_PHYSICAL_ROUTING):
                             case (ECUDiagnosticsLogicalLinkType)(OdxSchemaEnums.ODX_LOGICAL_LINK_TYPE.ODX_DIAGNOSTIC_CONNECTION):
-                                hasPRyOrFGLinks = true;
+                                hasPROrDCLinks = true;
                                 break;
                         }
                     }
                     stripMenuHidePRAndFG.Enabled = true;
                     // This overrides the stored value assigned above whenever the selection holds
                     // at least one link.
-                    stripMenuHidePRAndFG.Checked = logicalLinkSelection.HideFunctionalGroup && !functionalGroupSelected && hasPRyOrFGLinks;
-                    stripMenuHidePRAndFG.Enabled = hasPRyOrFGLinks;
+                    stripMenuHidePRAndFG.Checked = logicalLinkSelection.HideFunctionalGroup && !functionalGroupSelected && hasPROrDCLinks;
+                    stripMenuHidePRAndFG.Enabled = hasPROrDCLinks;
                 }
 
                 // The tree is rebuilt from scratch. CreateLinkNode creates missing parents itself
@@ -652,11 +652,11 @@ namespace torneTec.PlatformObjects.Controls
             if (comboBox != null)
             {
                 // Default eventhandler DropdownCloded, not effected by contextmenu click events
-                if (!m_initializing && !paintedComboboxes.Contains(comboBox))
+                if (!m_initializing && !comboboxesWithEventHandler.Contains(comboBox))
                 {
                     comboBox.DropDownClosed += eventHandler;
                     comboBox.KeyDown += comboboxKeyHandler;
-                    paintedComboboxes.Add(comboBox);
+                    comboboxesWithEventHandler.Add(comboBox);
                 }
             }
         }
@@ -1125,8 +1125,8 @@ namespace torneTec.PlatformObjects.Controls
                     {
                         DataGridTreeViewNode node = logicalLinksDataGridTreeView.GetNodeForRow(rowIndex);
                         string path = node.Tag.ToString();
-                        PmECUDiagnosticsLogicalLink value = m_logicalLinkSelection.LogicalLinks.Item(path);
-                        if (value != null)
+                        PmECUDiagnosticsLogicalLink logicalLink = m_logicalLinkSelection.LogicalLinks.Item(path);
+                        if (logicalLink != null)
                         {
                             // The description lists short name, long name and description. Each
                             // label is tab-separated from its value, and the entries are separated
@@ -1138,17 +1138,17 @@ namespace torneTec.PlatformObjects.Controls
                             StringBuilder description = new StringBuilder();
                             description.Append(DiagDeviceExtensionResources.VEHICLE_SELECTION_CONTROL_SN_COLUMN);
                             description.Append(tab);
-                            description.Append(value.ShortName);
+                            description.Append(logicalLink.ShortName);
                             description.Append(cr);
                             description.Append(lf);
                             description.Append(DiagDeviceExtensionResources.VEHICLE_SELECTION_CONTROL_LN_COLUMN);
                             description.Append(tab);
-                            description.Append(value.LongName);
+                            description.Append(logicalLink.LongName);
                             description.Append(cr);
                             description.Append(lf);
                             description.Append(DiagDeviceExtensionResources.VEHICLE_SELECTION_CONTROL_DESC_COLUMN);
                             description.Append(tab);
-                            description.Append(value.Description);
+                            description.Append(logicalLink.Description);
 
                             logicalLinkDescTextBox.Text = description.ToString();
                         }
@@ -1665,13 +1665,13 @@ namespace torneTec.PlatformObjects.Controls
         public void PaneLeft()
         {
             // unregister all events
-            foreach (ComboBox comboBox in paintedComboboxes)
+            foreach (ComboBox comboBox in comboboxesWithEventHandler)
             {
                 comboBox.DropDownClosed -= eventHandler;
                 comboBox.KeyDown -= comboboxKeyHandler;
             }
             // release all stuff
-            paintedComboboxes.Clear();
+            comboboxesWithEventHandler.Clear();
             
             // hide nasty hour glass
             this.Parent.Cursor = Cursors.Default;

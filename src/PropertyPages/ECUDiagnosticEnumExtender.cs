@@ -89,11 +89,11 @@ namespace torneTec.PlatformObjects.PropertyPages
                 List<ECUDiagnosticsPhysicalConnection> physicalConnections = GetAllowedPhysicalConnections();
 
                 // Fill the dictionary.
-                foreach (ECUDiagnosticsPhysicalConnection protocol in physicalConnections)
+                foreach (ECUDiagnosticsPhysicalConnection connection in physicalConnections)
                 {
                     // Dictionary.Add throws on a repeated key, so GetAllowedPhysicalConnections
                     // must not list a connection twice.
-                    resultValueDictionary.Add((int)protocol, GetDisplayName(protocol));
+                    resultValueDictionary.Add((int)connection, GetDisplayName(connection));
                 }
             }
             else if (enumType.Equals(typeof(ECUDiagnosticsProtocol)))

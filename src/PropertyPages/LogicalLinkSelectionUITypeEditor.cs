@@ -22,14 +22,14 @@ namespace torneTec.PlatformObjects.PropertyPages
             // edited, and it must be a PmECUDiagnosticsLogicalLinkSelection or the next lines
             // throw.
             object[] objects = (object[])context.Instance;
-            PmECUDiagnosticsLogicalLinkSelection obj = objects[0] as PmECUDiagnosticsLogicalLinkSelection;
-            DiagnosticsWizardPagesHelper wizardPagesHelper = obj.WizardPagesHelper;
+            PmECUDiagnosticsLogicalLinkSelection logicalLinkSelection = objects[0] as PmECUDiagnosticsLogicalLinkSelection;
+            DiagnosticsWizardPagesHelper wizardPagesHelper = logicalLinkSelection.WizardPagesHelper;
             // The helper is reset before the dialog so no state from an earlier run leaks into the
             // wizard page.
             wizardPagesHelper.reset();
 
             torneTec.Common.Types.Wizard.WizardDialog wizardDialog = new torneTec.Common.Types.Wizard.WizardDialog();
-            wizardDialog.AddWizardPane(obj.WizardPage);
+            wizardDialog.AddWizardPane(logicalLinkSelection.WizardPage);
             wizardDialog.ShowInTaskbar = false;
             wizardDialog.ShowIcon = false;
             wizardDialog.MinimizeBox = false;
@@ -45,24 +45,24 @@ namespace torneTec.PlatformObjects.PropertyPages
             {       
                 // On OK the selection itself is kept and the GUI is flagged to refresh its logical
                 // links.
-                obj.UpdateLogicalLinks4GUI = true;
+                logicalLinkSelection.UpdateLogicalLinks4GUI = true;
             }
             else
             {
                 // On cancel the values are reloaded from the device with error messages
                 // suppressed, so a failed reload shows no dialog.
-                obj.DiagDeviceAccess.SuppressDeviceErrorMessages();
+                logicalLinkSelection.DiagDeviceAccess.SuppressDeviceErrorMessages();
 
                 try
                 {
                     // Any failure during the reload is swallowed; the finally block turns device
                     // error messages back on in every case.
-                    obj.UpdateValues();
+                    logicalLinkSelection.UpdateValues();
                 }
                 catch (Exception) { /*do nothing*/ }
                 finally
                 {
-                    obj.DiagDeviceAccess.ShowDeviceErrorMessages();
+                    logicalLinkSelection.DiagDeviceAccess.ShowDeviceErrorMessages();
                 }
             }
 

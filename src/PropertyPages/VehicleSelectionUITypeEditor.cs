@@ -18,10 +18,10 @@ namespace torneTec.PlatformObjects.PropertyPages
             // Assumes the grid passes its selection as an object array whose first entry is the
             // vehicle selection; other instances fail here.
             object[] arr = (object[])context.Instance;
-            PmECUDiagnosticsVehicleSelection dg = arr[0] as PmECUDiagnosticsVehicleSelection;
+            PmECUDiagnosticsVehicleSelection vehicleSelection = arr[0] as PmECUDiagnosticsVehicleSelection;
 
             WizardDialog dlg = new WizardDialog();
-            dlg.AddWizardPane(dg.WizardPage);
+            dlg.AddWizardPane(vehicleSelection.WizardPage);
             dlg.ShowInTaskbar = false;
             dlg.ShowIcon = false;
             dlg.MinimizeBox = false;
@@ -37,12 +37,12 @@ namespace torneTec.PlatformObjects.PropertyPages
             if (res == DialogResult.OK)
             {
                 // select the vehicle chosen in the wizard
-                string lastActiveECUName = dg.SelectedVehicleShortNameFromWizardPage;
-                PmECUDiagnosticsVehicle tg = dg.Vehicles.Item(lastActiveECUName);
-                tg.IsSelected4GUI = true;
+                string vehicleShortName = vehicleSelection.SelectedVehicleShortNameFromWizardPage;
+                PmECUDiagnosticsVehicle vehicle = vehicleSelection.Vehicles.Item(vehicleShortName);
+                vehicle.IsSelected4GUI = true;
             }
             // Runs on both OK and cancel so the next opening starts from a fresh wizard state.
-            dg.WizardPagesHelper.reset();
+            vehicleSelection.WizardPagesHelper.reset();
 
             // The selection is applied by side effect on the vehicle, not through the returned
             // value.
